@@ -1,0 +1,147 @@
+using System;
+using KiloWatt;
+using KiloWatt.Base;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Seltano.HelperClasses;
+using Seltano.Sounds;
+
+namespace Seltano
+{
+    /// <summary>
+    /// Seventh credits slide.
+    /// </summary>
+    public class Credits7Screen : MenuScreen
+    {
+        #region Fields
+
+        Texture2D BackGroundTexture;
+        float screenDelay = 0;
+        bool IsOnBackGround = false;
+
+        private MainCreditsScreen ParentScreen;
+
+        #endregion
+
+        #region Initialization
+
+        /// <summary>
+        /// Constructor loads the screen content.
+        /// </summary>
+        public Credits7Screen()
+            : base("")
+        {
+            StartScreen();
+        }
+
+        public Credits7Screen(ScreenManager screenManager, MainCreditsScreen parentScreen)
+            : base("")
+        {
+            ScreenManager = screenManager;
+            ParentScreen = parentScreen;
+
+            ParentScreen.currentScreen          = this;
+
+            StartScreen();
+        }
+
+        private void StartScreen()
+        {
+            BackGroundTexture           = ScreenManager.Game.Content.Load<Texture2D>(AssetsPaths.TEXTURES_DIRECTORY + "Credits//CreditsScreens7");
+
+            TransitionOnTime            = TimeSpan.FromSeconds(1.0);
+            TransitionOffTime           = TimeSpan.FromSeconds(1.0);
+        }
+        #endregion
+
+        #region Update and Handle Input
+
+        public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
+        {
+            if (ParentScreen.AllScreensOut)
+            {
+                ExitScreen();
+            }
+            else
+            {
+                screenDelay += (float)gameTime.ElapsedGameTime.TotalSeconds;
+
+                if (screenDelay >= 5 && !IsOnBackGround)
+                {
+                    IsOnBackGround = true;
+                    OnContinue();
+                }
+            }           
+
+            base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);   
+        }
+
+        /// <summary>
+        /// Handles user input.
+        /// </summary>
+        public override void HandleInput(InputState input)
+        {
+            if (input.MenuBack)
+            {
+                OnBack();
+            }
+        }
+
+        #endregion
+
+        #region Handle Menu Entry
+
+        /// <summary>
+        /// Moves on to the next credits slide.
+        /// </summary>
+        protected override void OnContinue()
+        {
+            ExitScreen();
+            ScreenManager.AddScreen(new Credits6Screen(ScreenManager, ParentScreen));
+        }
+        
+        protected override void OnBack() 
+        {
+            ExitScreen();
+
+            ParentScreen.GoBack();
+        }
+
+        public override void UnloadContent()
+        {
+            BackGroundTexture = null;
+        }
+
+        public override void Draw(GameTime gameTime)
+        {
+            Vector2 offset = new Vector2(0.0f, 0.0f);
+            float pow = (float)Math.Pow(TransitionPosition, 2);
+            Vector2 pos = new Vector2(0.0f, 0.0f);
+            if (ScreenState == ScreenState.TransitionOn)
+            {
+                offset.X -= pow * 256.0f;
+                pos.X -= pow * 256.0f;
+            }
+            else
+            {
+                offset.X += pow * 512.0f;
+                pos.X += pow * 512.0f;
+            }
+            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
+            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Rectangle rect = new Rectangle((int)(pos.X), (int)(pos.Y), viewport.Width, viewport.Height);
+
+            ScreenManager.SpriteBatch.Begin();
+            ScreenManager.SpriteBatch.Draw(BackGroundTexture, rect, color);
+            ScreenManager.SpriteBatch.End();
+
+            base.Draw(gameTime);
+        }
+
+        #endregion
+    }
+}
