@@ -16,7 +16,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Seltano.GameLogic;
-using Microsoft.Xna.Framework.Net;
 using Seltano.HelperClasses;
 using Seltano.Sounds;
 #endregion
@@ -96,7 +95,7 @@ namespace Seltano
 
             // With blending off the texture is drawn opaque and overwrites what was there, so the
             // fade has to go through the colour rather than through alpha.
-            spriteBatch.Begin(SpriteBlendMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
 
             // Tinting RGB by TransitionAlpha darkens the image toward black; at 128 it shows at
             // about half brightness.

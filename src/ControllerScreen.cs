@@ -1,6 +1,4 @@
 using System;
-using KiloWatt;
-using KiloWatt.Base;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -72,7 +70,7 @@ namespace Seltano
             Vector2 textPosition = (viewportSize - textSize) / 2;
             textPosition.Y -= 300;
 
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             Viewport v = ScreenManager.GraphicsDevice.Viewport;
 

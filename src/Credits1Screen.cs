@@ -116,7 +116,7 @@ namespace Seltano
             }
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             Rectangle helpscreenpostition = new Rectangle((int)position2.X, (int)position2.Y, viewport.Width, viewport.Height);
 

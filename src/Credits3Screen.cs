@@ -9,9 +9,7 @@ namespace Seltano
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Design;
     using Microsoft.Xna.Framework.Graphics;
-    using Microsoft.Xna.Framework.Net;
     using System;
-    using Seltano.LiveSession;
     using Seltano.HelperClasses;
     using Seltano.Sounds;
     using Microsoft.Xna.Framework.Input;
@@ -136,7 +134,7 @@ namespace Seltano
             this.ScreenManager.SpriteBatch.Begin();
 
             Viewport viewport = this.ScreenManager.GraphicsDevice.Viewport;
-            Color color = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
             Rectangle rect = new Rectangle((int)titlePos.X, (int)titlePos.Y, viewport.Width, viewport.Height);
 
             this.ScreenManager.SpriteBatch.Draw(BackGroundTexture, rect, color);

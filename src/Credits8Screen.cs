@@ -118,7 +118,7 @@ namespace Seltano
             }
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             // The image is stretched to the viewport size and shifted only horizontally by the
             // transition offset.

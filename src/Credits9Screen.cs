@@ -108,7 +108,7 @@ namespace Seltano
             }
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Color tintColour = new Color(255, 255, 255, TransitionAlpha);
+            Color tintColour = Color.White * (TransitionAlpha / 255f);
 
             Rectangle rect = new Rectangle((int)0, (int)0, viewport.Width, viewport.Height);
             ScreenManager.SpriteBatch.Begin();

@@ -1,6 +1,4 @@
 using System;
-using KiloWatt;
-using KiloWatt.Base;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -131,7 +129,7 @@ namespace Seltano
                 pos.X += pow * 512.0f;
             }
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
             Rectangle rect = new Rectangle(0, 0, viewport.Width, viewport.Height);
 
             ScreenManager.SpriteBatch.Begin();

@@ -230,7 +230,7 @@ namespace Seltano
 			}
 
 			Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-			Color backgroundColor = new Color(255, 255, 255, TransitionAlpha);
+			Color backgroundColor = Color.White * (TransitionAlpha / 255f);
 			Rectangle fullscreen = new Rectangle((int)buttonPosition.X, (int)buttonPosition.Y, viewport.Width, viewport.Height);
 			ScreenManager.SpriteBatch.Begin();
 			ScreenManager.SpriteBatch.Draw(ScreenManager.GameLocationOptionTextures[modeIndex], fullscreen, backgroundColor);

@@ -5,7 +5,6 @@ namespace Seltano
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.GamerServices;
-    using Microsoft.Xna.Framework.Net;
     using Microsoft.Xna.Framework.Storage;
     using Seltano.Sounds;
     using Seltano.HelperClasses;
@@ -133,7 +132,7 @@ namespace Seltano
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
 
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
             Rectangle PanelRectangle = new Rectangle((int)position.X, (int)position.Y, viewport.Width, viewport.Height);
             ScreenManager.SpriteBatch.Begin();
             ScreenManager.SpriteBatch.Draw(ScreenManager.GameModeOptionTextures[modeIndex], PanelRectangle, color);            

@@ -11,6 +11,7 @@ using Seltano.HelperClasses;
 using Seltano.Graphics.Shaders;
 using Seltano.GameLogic;
 using Seltano.Sounds;
+using Seltano.GameWorld;
 using Seltano.GameBase.Cameras;
 using Seltano.GameBase.GameWorld;
 using Microsoft.Xna.Framework;
@@ -377,11 +378,9 @@ namespace Seltano
                                                     Color.Gray, 1f, 0);
 
             bloom.Visible = false;
-            ScreenManager.Game.GraphicsDevice.RenderState.DepthBufferEnable = true;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            ScreenManager.Game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Clamp;
-            ScreenManager.Game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Clamp;
+            ScreenManager.Game.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
+            ScreenManager.Game.GraphicsDevice.SamplerStates[0] = SamplerState.LinearClamp;
 
             camera.Position = water.GetCameraPosition();
 
@@ -408,15 +407,13 @@ namespace Seltano
                 
 
 
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-            ScreenManager.Game.GraphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
-            ScreenManager.Game.GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.NonPremultiplied;
             poolArea.DrawArea(viewMatrix, projectionMatrix);
 
 
             bloom.Draw(gameTime);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
             Rectangle titleSafeArea = ScreenManager.Game.GraphicsDevice.Viewport.TitleSafeArea;
             Rectangle SafeArea = ExtraFunctions.SimulateSafeArea(titleSafeArea);
@@ -469,11 +466,9 @@ namespace Seltano
                 hud.IsGameOver = level.PlayerDone;
             }
 
-            ScreenManager.Game.GraphicsDevice.RenderState.DepthBufferEnable = true;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            ScreenManager.Game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Clamp;
-            ScreenManager.Game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Clamp;
+            ScreenManager.Game.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
+            ScreenManager.Game.GraphicsDevice.SamplerStates[0] = SamplerState.LinearClamp;
 
             // If the game is transitioning on or off, fade it out to black.
             if (TransitionPosition > 0)
@@ -515,7 +510,6 @@ namespace Seltano
                         effect.Parameters["Culling"].SetValue(0);
                     }
                     effect.Parameters["light1Color"].SetValue(new Vector4(2f, 2f, 2f, 1f));
-                    effect.CommitChanges();
                     mesh.Draw();
                 }
             }
@@ -536,7 +530,7 @@ namespace Seltano
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform); 
             Matrix shadowWorld = Matrix.Identity;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
 
 
@@ -551,7 +545,6 @@ namespace Seltano
                     effect.View = view;
                     effect.Projection = proj;
                     effect.World = shadowWorld;
-                    effect.CommitChanges();
                     mesh.Draw();
                 }
             }
@@ -572,7 +565,7 @@ namespace Seltano
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform); 
             Matrix shadowWorld = Matrix.Identity;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
 
 
@@ -587,7 +580,6 @@ namespace Seltano
                     effect.View = view;
                     effect.Projection = proj;
                     effect.World = shadowWorld;
-                    effect.CommitChanges();
                     mesh.Draw();
                 }
             }
@@ -612,7 +604,7 @@ namespace Seltano
             DrawFoliage(Foliage, 0,foliageWorld, viewMatrix, projectionMatrix, 0);
 
 
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
             level.DrawMen(time);
         }
@@ -626,7 +618,7 @@ namespace Seltano
             foliageWorld = Matrix.Identity;
             foliageWorld = Matrix.CreateScale(.01f) * Matrix.CreateRotationY(MathHelper.ToRadians(90));
             DrawFoliage(Foliage, 0, foliageWorld, prefViewMatrix, projectionMatrix, 0);
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
             camera.View = prefViewMatrix;
             level.DrawMen(time);

@@ -11,9 +11,9 @@ using Microsoft.Xna.Framework.Storage;
 
 using Seltano.GameBase.Cameras;
 using Seltano.GameLogic;
-using Seltano.GameBase.Basic3D;
 using Seltano.GameBase;
 using Seltano.Sounds;
+using Seltano.GameWorld;
 using Seltano.Graphics.Shaders;
 using Seltano.HelperClasses;
 using Seltano.GameBase.GameWorld;
@@ -302,11 +302,9 @@ namespace Seltano
 
             bloom.Visible = false;
 
-                ScreenManager.Game.GraphicsDevice.RenderState.DepthBufferEnable = true;
-                ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-                ScreenManager.Game.GraphicsDevice.RenderState.AlphaTestEnable = false;
-                ScreenManager.Game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-                ScreenManager.Game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+                ScreenManager.Game.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+                ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
+                ScreenManager.Game.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
                 
                 camera.Position = water.GetCameraPosition();
                 water.GetMatrices(out viewMatrix, out projectionMatrix);
@@ -322,10 +320,7 @@ namespace Seltano
                         DrawObjects(gameTime);
                     });
 
-                ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-                
-                ScreenManager.Game.GraphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
-                ScreenManager.Game.GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+                ScreenManager.Game.GraphicsDevice.BlendState = BlendState.NonPremultiplied;
                 poolArea.DrawArea(viewMatrix, projectionMatrix);
 
 
@@ -333,7 +328,7 @@ namespace Seltano
 
             
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             Rectangle safeArea = ExtraFunctions.SimulateSafeArea(ScreenManager.Game.GraphicsDevice.Viewport.TitleSafeArea);
             hud.DrawHUD(spriteBatch, safeArea, gameTime);
 
@@ -381,11 +376,9 @@ namespace Seltano
                 hud.IsGameOver = level.PlayerDone;
             }
 
-            ScreenManager.Game.GraphicsDevice.RenderState.DepthBufferEnable = true;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            ScreenManager.Game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            ScreenManager.Game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            ScreenManager.Game.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
+            ScreenManager.Game.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 
 
             // If the game is transitioning on or off, fade it out to black.
@@ -427,7 +420,6 @@ namespace Seltano
 
                     currentEffect.Parameters["light1Color"].SetValue(
                         new Vector4(2.0f, 2.0f, 2.0f, 1.0f));
-                    currentEffect.CommitChanges();
                     modelMesh.Draw();
                 }
             }
@@ -442,7 +434,7 @@ namespace Seltano
             model.CopyAbsoluteBoneTransformsTo(transform);
 
             Matrix wvp = Matrix.Identity;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
             foreach (ModelMesh modelMesh in model.Meshes)
             {
@@ -456,7 +448,6 @@ namespace Seltano
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
                     currentEffect.World = wvp;
-                    currentEffect.CommitChanges();
                     modelMesh.Draw();
                 }
             }
@@ -471,7 +462,7 @@ namespace Seltano
             model.CopyAbsoluteBoneTransformsTo(transform);
 
             Matrix wvp = Matrix.Identity;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
             foreach (ModelMesh modelMesh in model.Meshes)
             {
@@ -485,7 +476,6 @@ namespace Seltano
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
                     currentEffect.World = wvp;
-                    currentEffect.CommitChanges();
                     modelMesh.Draw();
                 }
             }
@@ -498,7 +488,7 @@ namespace Seltano
             PoolSideBuilding.DrawBuilding(viewMatrix,projectionMatrix, 1.0f);
             Matrix worldmatrix = Matrix.Identity;
             Matrix worldmatrix2 = Matrix.CreateScale(.01f) * Matrix.CreateRotationY(MathHelper.ToRadians(90));
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
             level.DrawMen(time);
         }
         
@@ -507,7 +497,7 @@ namespace Seltano
             PoolSideBuilding.DrawBuilding(prefViewMatrix, projectionMatrix, 1.0f);
             Matrix worldmatrix = Matrix.Identity;
             Matrix worldmatrix2 = (Matrix.CreateScale(.01f) * Matrix.CreateRotationY(MathHelper.ToRadians(90)));
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
             camera.View = prefViewMatrix;
             level.DrawMen(time);

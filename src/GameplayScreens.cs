@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Media;
 using Seltano.GameLogic;
@@ -16,6 +15,7 @@ using Seltano.GameBase.GameWorld;
 using Seltano.GameBase.Cameras;
 using Seltano.Graphics.Shaders;
 using Seltano.Sounds;
+using Seltano.GameWorld;
 using Seltano.HelperClasses;
 #endregion
 
@@ -1034,7 +1034,6 @@ namespace Seltano
                         currentEffect.Parameters["Culling"].SetValue(0);
                     }
                     currentEffect.Parameters["light1Color"].SetValue(new Vector4(2f, 2f, 2f, 1));
-                    currentEffect.CommitChanges();
                     m.Draw();
                 }
             }
@@ -1047,7 +1046,7 @@ namespace Seltano
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform); 
             Matrix mesh = Matrix.Identity;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
             Matrix spiral = Matrix.Identity;
             foreach (ModelMesh m in model.Meshes)
             {
@@ -1060,7 +1059,6 @@ namespace Seltano
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
                     currentEffect.World = mesh;
-                    currentEffect.CommitChanges();
                     m.Draw();
                 }
             }
@@ -1075,7 +1073,7 @@ namespace Seltano
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform);
             Matrix mesh = Matrix.Identity;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
             Matrix foliage = Matrix.Identity;
             foreach (ModelMesh m in model.Meshes)
             {
@@ -1088,7 +1086,6 @@ namespace Seltano
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
                     currentEffect.World = mesh;
-                    currentEffect.CommitChanges();
                     m.Draw();
                 }
             }
@@ -1116,7 +1113,6 @@ namespace Seltano
                     currentEffect.World = worldMatrix;
                     currentEffect.Projection = proj;
                     currentEffect.View = view;
-                    currentEffect.CommitChanges();
                 }
                 mesh1.Draw();
             }
@@ -1136,11 +1132,11 @@ namespace Seltano
             Matrix Fmesh = Matrix.Identity;
             Fmesh = Matrix.CreateScale(0.01f)
                 * Matrix.CreateRotationY(MathHelper.ToRadians(90));
-            if (chosenPoolType == SeltanoPoolType.Bali)
+            if (chosenPoolType == SeltanoPoolType.Seltano02)
             {
                 DrawFoliage(Foliage, 0, Fmesh, viewMatrix, projectionMatrix, 0);
             }
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
             level.DrawMen(time);
         }
@@ -1154,11 +1150,11 @@ namespace Seltano
             Matrix Fmesh = Matrix.Identity;
             Fmesh = Matrix.CreateScale(0.01f) 
                 * Matrix.CreateRotationY(MathHelper.ToRadians(90));
-            if (chosenPoolType == SeltanoPoolType.Bali)
+            if (chosenPoolType == SeltanoPoolType.Seltano02)
             {
                 DrawFoliage(Foliage, 0, Fmesh, prefViewMatrix, projectionMatrix, 0);
             }
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
             camera.View = prefViewMatrix;
 
@@ -1183,11 +1179,9 @@ namespace Seltano
 
             bloom.Visible = false;
 
-            device.RenderState.DepthBufferEnable = true;
-            device.RenderState.AlphaBlendEnable = false;
-            device.RenderState.AlphaTestEnable = false;
-            device.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            device.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            device.DepthStencilState = DepthStencilState.Default;
+            device.BlendState = BlendState.Opaque;
+            device.SamplerStates[0] = SamplerState.LinearWrap;
 
             if (water != null)
             {
@@ -1234,9 +1228,7 @@ namespace Seltano
                  });
             }
 
-            device.RenderState.AlphaBlendEnable = true;
-            device.RenderState.SourceBlend = Blend.SourceAlpha;
-            device.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+            device.BlendState = BlendState.NonPremultiplied;
 
             int i;
             poolArea.DrawArea(viewMatrix, projectionMatrix);
@@ -1247,10 +1239,9 @@ namespace Seltano
     
             bloom.Draw(gameTime);
 
-            SpriteBlendMode pSpriteBlendMode = SpriteBlendMode.AlphaBlend;
+            BlendState pSpriteBlendMode = BlendState.AlphaBlend;
             SpriteSortMode pSpriteSortMode = SpriteSortMode.Immediate;
-            SaveStateMode pSaveStateMode = SaveStateMode.SaveState;
-            spriteBatch.Begin(pSpriteBlendMode, pSpriteSortMode, pSaveStateMode);
+            spriteBatch.Begin(pSpriteSortMode, pSpriteBlendMode);
             
             Rectangle Hud = ExtraFunctions.SimulateSafeArea(ScreenManager.Game.GraphicsDevice.Viewport.TitleSafeArea);
             hud.DrawHUD(spriteBatch, Hud, gameTime);
@@ -1298,11 +1289,9 @@ namespace Seltano
 
             spriteBatch.End();
 
-            device.RenderState.DepthBufferEnable = true;
-            device.RenderState.AlphaBlendEnable = false;
-            device.RenderState.AlphaTestEnable = false;
-            device.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            device.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            device.DepthStencilState = DepthStencilState.Default;
+            device.BlendState = BlendState.Opaque;
+            device.SamplerStates[0] = SamplerState.LinearWrap;
 
             if (TransitionPosition > 0f)
                 ScreenManager.FadeBackBufferToBlack(255 - TransitionAlpha);

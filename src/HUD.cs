@@ -310,7 +310,7 @@ namespace Seltano
             this.spriteBatch.Draw(this.Scores_Scroll, new Rectangle(safeArea.X,
                               safeArea.Y + safeArea.Height - Scores_Scroll.Height  + 70,
                               (int)(Scores_Scroll.Width  / 1.5f),
-                              (int)(Scores_Scroll.Height / 2f)), new Color(255, 255, 255, 200));
+                              (int)(Scores_Scroll.Height / 2f)), Color.White * (200 / 255f));
 
             // The left scroll above is drawn in every state at two-thirds width and half height.
             // During play, a second scroll is drawn from the safe area's right edge with a 180°
@@ -331,7 +331,7 @@ namespace Seltano
                     safeArea.X + safeArea.Width,
                     safeArea.Y + safeArea.Height - Scores_Scroll.Height  + 70,
                     (int)(Scores_Scroll.Width  / 0.98f),
-                    (int)(Scores_Scroll.Height / 2f)), null, new Color(255, 255, 255, 200), MathHelper.ToRadians(180), new Vector2(0, Scores_Scroll.Height), SpriteEffects.FlipVertically, 0);
+                    (int)(Scores_Scroll.Height / 2f)), null, Color.White * (200 / 255f), MathHelper.ToRadians(180), new Vector2(0, Scores_Scroll.Height), SpriteEffects.FlipVertically, 0);
 
             }
             else

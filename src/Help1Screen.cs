@@ -16,7 +16,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -180,7 +179,7 @@ namespace Seltano
             Viewport viewport = this.ScreenManager.GraphicsDevice.Viewport;
 
             // Fade the popup alpha during transitions.
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             // Draw the background rectangle.
             Rectangle backgroundRectangle = new Rectangle((int)locationHelp.X, (int)locationHelp.Y, viewport.Width, viewport.Height);

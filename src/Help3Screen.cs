@@ -220,7 +220,7 @@ namespace Seltano
             Viewport viewport = this.ScreenManager.GraphicsDevice.Viewport;
             // The alpha comes from TransitionAlpha, so the page fades at the same time as it
             // slides.
-            Color color = new Color(255, 255, 255, (byte)TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             // The rectangle always keeps the full viewport size, so the image is stretched to fill
             // the screen and only its X position moves.

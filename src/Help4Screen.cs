@@ -111,7 +111,7 @@ namespace Seltano
             }
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Color tintColour = new Color(255, 255, 255, TransitionAlpha);
+            Color tintColour = Color.White * (TransitionAlpha / 255f);
 
             Rectangle rect = new Rectangle((int)textPos.X, (int)textPos.Y, viewport.Width, viewport.Height);
             ScreenManager.SpriteBatch.Begin();

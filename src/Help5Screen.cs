@@ -9,9 +9,7 @@ namespace Seltano
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Design;
     using Microsoft.Xna.Framework.Graphics;
-    using Microsoft.Xna.Framework.Net;
     using System;
-    using Seltano.LiveSession;
     using Seltano.HelperClasses;
     using Seltano.Sounds;
     using Microsoft.Xna.Framework.Input;
@@ -154,7 +152,7 @@ namespace Seltano
 
             Viewport viewport = this.ScreenManager.GraphicsDevice.Viewport;
             // TransitionAlpha fades the image in and out along with the slide.
-            Color color = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
             // The image is stretched to the full viewport size, whatever its own dimensions.
             Rectangle rect = new Rectangle((int)titlePos.X, (int)titlePos.Y, viewport.Width, viewport.Height);
 

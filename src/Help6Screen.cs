@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using KiloWatt.Base.Utilities;
 
 using Seltano.HelperClasses;
 
@@ -168,7 +167,7 @@ namespace Seltano
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
 
 
-            Color color = new Color(255, 255, 255, this.TransitionAlpha);
+            Color color = Color.White * (this.TransitionAlpha / 255f);
 
             Rectangle rect = new Rectangle((int)DoublePosition.X, (int)DoublePosition.Y, viewport.Width, viewport.Height);
 

@@ -1,5 +1,4 @@
 using System;
-using KiloWatt.Framework;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Seltano.Sounds;
@@ -136,7 +135,7 @@ namespace Seltano
 
             // Draw the background
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Color fadeColor = new Color(255, 255, 255, TransitionAlpha);
+            Color fadeColor = Color.White * (TransitionAlpha / 255f);
             Rectangle backgroundRectangle =
                 new Rectangle((int)backgroundPosition.X, (int)backgroundPosition.Y, viewport.Width, viewport.Height);
 

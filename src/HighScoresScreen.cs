@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 
-using KiloWatt.Base.Utilities;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -198,7 +197,7 @@ namespace Seltano
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
 
 
-            Color color = new Color(255, 255, 255, this.TransitionAlpha);
+            Color color = Color.White * (this.TransitionAlpha / 255f);
 
             Rectangle rect = new Rectangle((int)doubleposition.X, (int)doubleposition.Y, viewport.Width, viewport.Height);
 

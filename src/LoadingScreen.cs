@@ -170,7 +170,7 @@ namespace Seltano
                 textPosition.Y = textPosition.Y - 300f;
 
                 // Alpha follows the transition, so the image and the caption fade in together.
-                Color color = new Color(255, 255, 255, TransitionAlpha);
+                Color color = Color.White * (TransitionAlpha / 255f);
 
 
                 Rectangle fullscreen = new Rectangle(0, 0, viewport.Width, viewport.Height);

@@ -381,7 +381,7 @@ namespace Seltano
         void OptionsMenuEntrySelected(object sender, System.EventArgs e)
         {
             Sounds.Sound.Play("ButtonClick1");
-            this.ScreenManager.AddScreen(new OptionsMenuScreen());
+            this.ScreenManager.AddScreen(new ControllerScreen());
         }
 
         void TutorialsMenuEntrySelected(object sender, System.EventArgs e)

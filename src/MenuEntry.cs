@@ -72,7 +72,7 @@ namespace Seltano
 
             float scale = 0.75f + pulsate * 0.05f * selectionFade;
 
-            color = new Color(color.R, color.G, color.B, screen.TransitionAlpha);
+            color = color * (screen.TransitionAlpha / 255f);
 
             ScreenManager screenManager = screen.ScreenManager;
             SpriteBatch spriteBatch = screenManager.SpriteBatch;

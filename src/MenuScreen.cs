@@ -284,7 +284,7 @@ namespace Seltano
             Vector2 PromptPosition;
                
             // The alpha follows TransitionAlpha, so the scroll and entries fade as they slide.
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
             Color promptColor = Color.Gainsboro;
 
 
@@ -299,7 +299,7 @@ namespace Seltano
                 Rectangle menuAreaProjection = new Rectangle((int)Menu.X, (int)Menu.Y, 590, 560);
 
                 ScreenManager.SpriteBatch.Draw(ScreenManager.ScrollTexture, menuAreaProjection,
-                   new Color(255, 255, 255, TransitionAlpha));
+                   Color.White * (TransitionAlpha / 255f));
             }
 
             // Draw each menu entry in turn.
@@ -323,7 +323,7 @@ namespace Seltano
                 PromptPosition = new Vector2(safe.X + (safe.Width * 0.95f), safe.Y * 1.00f);
 
                 position = Vector2.Zero;
-                color = new Color(255, 255, 255, TransitionAlpha);
+                color = Color.White * (TransitionAlpha / 255f);
                 promptColor = Color.Gainsboro;
 
                 PromptPosition.Y += transitionOffset * 100;

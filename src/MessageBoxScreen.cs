@@ -203,7 +203,7 @@ namespace Seltano
             projection.Width = gradientTexture2.Width;
             projection.Height = gradientTexture2.Height;
 
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             spriteBatch.Begin();
             spriteBatch.Draw(gradientTexture2,

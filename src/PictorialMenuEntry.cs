@@ -134,7 +134,7 @@ namespace Seltano
             float scale = 0.75f + pulsate * 0.05f * selectionFade;
 
             // Modify the alpha to fade text out during transitions.
-            color = new Color(color.R, color.G, color.B, screen.TransitionAlpha);
+            color = color * (screen.TransitionAlpha / 255f);
 
             // Draw text, vertically centered on the position.
             ScreenManager ScreenManager = screen.ScreenManager;

@@ -221,7 +221,7 @@ namespace Seltano
                 // 40 px above the safe area, and is drawn only when a title exists.
                 Rectangle dest = new Rectangle((int)titlePos.X, (int)titlePos.Y, 590, 560);
 
-                this.ScreenManager.SpriteBatch.Draw(this.ScreenManager.ScrollTexture, dest, new Color((byte)255, (byte)255, (byte)255, TransitionAlpha));
+                this.ScreenManager.SpriteBatch.Draw(this.ScreenManager.ScrollTexture, dest, Color.White * (TransitionAlpha / 255f));
             }
 
 
@@ -246,7 +246,7 @@ namespace Seltano
                 // 100 px as the screen transitions.
                 Vector2 pos = new Vector2((titleSafeArea.X + titleSafeArea.Width * 0.95f), titleSafeArea.Y * 1.00f);
                 Vector2 origin = Vector2.Zero;
-                Color menuColor = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
+                Color menuColor = Color.White * (TransitionAlpha / 255f);
                 Color menuShiningSheenColor = Color.Gainsboro;
                 pos.Y += transitionOffset * 100;
 

@@ -178,7 +178,7 @@ namespace Seltano
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
 
             // Sets a Color to the specified R(red), G(green), B(blue), and A(alpha) components.
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             Rectangle fullscreen = new Rectangle((int)texturePosition.X, (int)texturePosition.Y,
                                     viewport.Width, viewport.Height);

@@ -237,7 +237,7 @@ namespace Seltano
 
             // Draw the menu scroll.
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
             // Covers the full viewport at its current slide position.
             Rectangle menuAreaProjection = new Rectangle((int)menuPosition.X, (int)menuPosition.Y, viewport.Width, viewport.Height);
 

@@ -92,7 +92,7 @@ namespace Seltano
                     {
                         if (BackgroundScreen.SignedInGamer.Privileges.AllowPurchaseContent)
                         {
-                            Guide.ShowMarketplace(BackgroundScreen.PreferredControllerIndex);
+                            Guide.ShowMarketplace((PlayerIndex)BackgroundScreen.PreferredControllerIndex);
                         }
                         else
                         {
@@ -209,7 +209,7 @@ namespace Seltano
         public override void Draw(GameTime gameTime)
         {
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
             Rectangle projection = new Rectangle(0, 0, viewport.Width, viewport.Height);
 
             ScreenManager.SpriteBatch.Begin();

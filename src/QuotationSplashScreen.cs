@@ -106,7 +106,7 @@ namespace Seltano
         {
             var viewport = ScreenManager.GraphicsDevice.Viewport;
             
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             Rectangle security = new Rectangle(0, 0, viewport.Width, viewport.Height);
 

@@ -99,7 +99,7 @@ namespace Seltano
             spriteRect.Width = gradientTexture2.Width;
             spriteRect.Height = gradientTexture2.Height;
 
-            Color textColor = new Color(255, 255, 255, this.TransitionAlpha);
+            Color textColor = Color.White * (this.TransitionAlpha / 255f);
 
 
             // Draw the message box

@@ -13,7 +13,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
-using KiloWatt.Base;
 
 namespace Seltano
 {
@@ -413,7 +412,7 @@ namespace Seltano
             // The alpha is cast to byte without a check, so 0 to 255 gives clear to opaque black
             // (128 is about half dark), while 256 wraps to 0.
             spriteBatch.Draw(blankTexture, new Rectangle(0, 0, viewport.Width, viewport.Height),
-                             new Color(0, 0, 0, (byte)alpha));
+                             Color.Black * ((byte)alpha / 255f));
 
             spriteBatch.End();
         }

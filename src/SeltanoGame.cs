@@ -123,10 +123,8 @@ namespace Seltano
         private void graphics_PreparingDeviceSettings(object sender, PreparingDeviceSettingsEventArgs e)
         {
             // Enable anti-aliasing on all hardware supporting DX9 and DX10
-            e.GraphicsDeviceInformation.PresentationParameters.MultiSampleQuality = 0;
-            // Four samples at quality level 0 only take effect because Initialize also sets
-            // PreferMultiSampling.
-            e.GraphicsDeviceInformation.PresentationParameters.MultiSampleType = MultiSampleType.FourSamples;
+            // Four samples only take effect because Initialize also sets PreferMultiSampling.
+            e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
         }
 
         void DeviceDisconnected(object sender, StorageDeviceEventArgs e)

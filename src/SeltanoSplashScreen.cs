@@ -137,7 +137,7 @@ namespace Seltano
             topLeft.Y = topLeft.Y - 300;
 
             // Sets a Color to the specified R(red), G(green), B(blue), and A(alpha) components.
-            Color color = new Color(255, 255, 255, (byte)TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             Rectangle fullscreen = new Rectangle(0, 0,
                                     viewport.Width, viewport.Height);

@@ -118,7 +118,7 @@ namespace Seltano
             Viewport viewport = this.ScreenManager.GraphicsDevice.Viewport;
 
             // Fade the popup alpha during transitions.
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             // Create a rectangle using the viewport
             Rectangle backgroundRectangle = new Rectangle(0,

@@ -117,7 +117,7 @@ namespace Seltano.GameLogic
             if (!soundPlayed)
             {
                 soundPlayed = true;
-                if (angel == AngelType.DArcAngel1)
+                if (angel == AngelType.Arch_Angel)
                 {
                     Sound.Play("ChoirHit");
                 }

@@ -2,8 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Seltano.GameObjects;
-using KiloWatt.Framework;
 
 namespace Seltano.GameLogic
 {

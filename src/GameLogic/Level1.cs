@@ -8,11 +8,8 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Input;
 using Seltano.HelperClasses;
-using Seltano.GameBase.Models;
-using Seltano.GameBase.Particles;
 #endregion
 
 namespace Seltano.GameLogic

@@ -16,17 +16,9 @@ using Seltano.Sounds;
 using Seltano.GameLogic;
 using Seltano.HelperClasses;
 
-using KiloWatt.Scenes3D;
 
-using KiloWatt.Base.Graph;  //Graphs
-using KiloWatt.Base.Collision;
-using KiloWatt.Base.Shapes;//added for the collidable interface
-using KiloWatt.Base.Services;
-using KiloWatt.Base.Services.Geometry; //Added for Octree
-using KiloWatt.Base.Intersection; //Added for intersections
 using System.Globalization;
 #region FX
-using Seltano.Fx;
 #endregion
 
 namespace Seltano.GameLogic

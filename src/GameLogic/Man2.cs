@@ -8,7 +8,6 @@
 namespace Seltano.GameLogic
 {
     using Seltano.GameBase.Shapes;
-    using Seltano.GameLogic.Interfaces;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;

@@ -120,21 +120,13 @@ namespace Seltano.GameLogic
         /// </summary>
         private void InitializeEffect()
         {
-            mapVertexDeclaration = new VertexDeclaration(this.Game.GraphicsDevice,
-       VertexPositionTexture.VertexElements);
-
-            // A null pool gives this BasicEffect parameters of its own, not shared with other
-            // effects.
-            basicEffect = new BasicEffect(this.Game.GraphicsDevice, null);
+            basicEffect = new BasicEffect(this.Game.GraphicsDevice);
         }
         /// <summary>
         /// Initialize all the points for the class, quad location
         /// </summary>
         private void InitializePointList()
         {
-            mapVertexDeclaration = new VertexDeclaration(this.Game.GraphicsDevice,
-                       VertexPositionTexture.VertexElements);
-
             //Setup new points
 
             pointList = new VertexPositionTexture[points];
@@ -151,7 +143,7 @@ namespace Seltano.GameLogic
             pointList[3] = new VertexPositionTexture(
                 new Vector3(1.4f, 1f, 1.4f), new Vector2(1, 1));
 
-            mapVertexBuffer = new VertexBuffer(this.Game.GraphicsDevice, VertexPositionTexture.SizeInBytes *
+            mapVertexBuffer = new VertexBuffer(this.Game.GraphicsDevice, typeof(VertexPositionTexture),
                 pointList.Length, BufferUsage.None);
             mapVertexBuffer.SetData(pointList);
 
@@ -238,21 +230,13 @@ namespace Seltano.GameLogic
         {
             // Reassigned here, so only the triangle-strip branch runs, whatever the caller passes.
             drawLines = false;
-            // The device must know the vertex layout before DrawUserIndexedPrimitives reads
-            // pointList.
-            Game.GraphicsDevice.VertexDeclaration = mapVertexDeclaration;
-
             if (useCustomEffect)
             {
-                myEffect.Begin();
                 myEffect.Parameters["fx_WVP"].SetValue(world * view * proj);
                 myEffect.Parameters["fx_Texture"].SetValue(texture);
-                // The parameters were set after Begin, so CommitChanges is what sends them to the
-                // device before the passes draw.
-                myEffect.CommitChanges();
                 foreach (EffectPass pass in myEffect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
+                    pass.Apply();
 
                     if (drawLines)
                     {
@@ -263,22 +247,16 @@ namespace Seltano.GameLogic
 
                         // Culling off draws the square from both sides regardless of vertex
                         // winding.
-                        Game.GraphicsDevice.RenderState.CullMode = CullMode.None;
+                        Game.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
 
                         DrawTriangleStrip();
                     }
-
-                    // Leaves the device in solid fill after each pass.
-                    Game.GraphicsDevice.RenderState.FillMode = FillMode.Solid;
-                    pass.End();
                 }
-                myEffect.End();
             }
             else
             {
 
 
-                basicEffect.Begin();
                 // BasicEffect takes the three matrices separately, while the custom path needs
                 // them pre-multiplied as fx_WVP.
                 basicEffect.World = world;
@@ -290,10 +268,9 @@ namespace Seltano.GameLogic
                 basicEffect.TextureEnabled = true;
                 basicEffect.Texture = texture;
 
-                basicEffect.CommitChanges();
                 foreach (EffectPass pass in basicEffect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
+                    pass.Apply();
                     if (drawLines)
                     {
                         DrawLineStrip();
@@ -301,16 +278,11 @@ namespace Seltano.GameLogic
                     else
                     {
 
-                        Game.GraphicsDevice.RenderState.CullMode = CullMode.None;
+                        Game.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
 
                         DrawTriangleStrip();
                     }
-                    Game.GraphicsDevice.RenderState.FillMode = FillMode.Solid;
-
-                    pass.End();
                 }
-
-                basicEffect.End();
             }
         }
         private void DrawLineStrip()

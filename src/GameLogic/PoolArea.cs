@@ -871,7 +871,6 @@ namespace Seltano.GameLogic
                     effect.World = iconWorld;
                     effect.Projection = proj;
                     effect.View = view;
-                    effect.CommitChanges();
                 }
 
                 mesh.Draw();

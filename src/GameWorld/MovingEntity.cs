@@ -13,7 +13,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Storage;
-using KiloWatt.Utils;
 
 namespace Seltano.GameWorld
 {

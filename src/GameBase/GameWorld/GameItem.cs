@@ -4,7 +4,6 @@
  */
 using Seltano.GameWorld;
 using Microsoft.Xna.Framework;
-using KiloWatt.Utils;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Seltano.GameBase.GameWorld

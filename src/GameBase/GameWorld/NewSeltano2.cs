@@ -10,7 +10,6 @@ using System.Linq;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using KiloWatt.Utils;
 using Seltano.GameBase.Cameras;
 using Seltano.HelperClasses;
 
@@ -112,9 +111,6 @@ namespace Seltano.GameBase.GameWorld
                         new Vector3(1, 50, 2));
                     effect.Parameters["light1Color"].SetValue(
                           new Vector4(1, 1, 1, 1) * 3);
-                    // Pushes the parameter values set above into the effect before the mesh draws
-                    // with it.
-                    effect.CommitChanges();
                 }
                 mesh.Draw();
             }

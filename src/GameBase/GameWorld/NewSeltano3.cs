@@ -97,7 +97,6 @@ namespace Seltano.GameBase.GameWorld
                     effect.Parameters["Culling"].SetValue(1);
                     effect.Parameters["light1Pos"].SetValue(new Vector3(1, 50, 2));
                     effect.Parameters["light1Color"].SetValue(new Vector4(1, 1, 1, 1) * 2);
-                    effect.CommitChanges();
                 }
 
                 mesh.Draw();

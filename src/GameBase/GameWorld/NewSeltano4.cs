@@ -15,11 +15,8 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Seltano.GameBase.Cameras;
-using KWEngine3.GameGeometry;
-using Seltano.GameObjects.Seltano04;
 using Seltano.HelperClasses;
 using Seltano.GameLogic;
-using Seltano.GameObjects;
 
 namespace Seltano.GameBase.GameWorld
 {
@@ -135,9 +132,6 @@ namespace Seltano.GameBase.GameWorld
                     effect.Parameters["light1Pos"].SetValue(new Vector3(1, 50, 2));
                     effect.Parameters["light1Color"].SetValue(new Vector4(1, 1, 1, 1) * 2);
 
-                    // Sends the values just set to the device, so the mesh.Draw that follows uses
-                    // them.
-                    effect.CommitChanges();
                 }
 
                 mesh.Draw();

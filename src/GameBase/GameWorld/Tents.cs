@@ -117,7 +117,6 @@ namespace Seltano.GameBase.GameWorld
                     e.Parameters["light1Pos"].SetValue(new Vector3(1, 50, 2));
                     // The white color scaled by 3 gives (3, 3, 3, 3).
                     e.Parameters["light1Color"].SetValue(new Vector4(1,1,1,1) * (3));
-                    e.CommitChanges();
                 }
                 #endregion
                 mesh.Draw();

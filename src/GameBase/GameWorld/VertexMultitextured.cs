@@ -19,33 +19,25 @@ namespace Seltano.GameBase.GameWorld
 
         public static VertexElement[] VertexElements = new VertexElement[]
         {
-            new VertexElement(  0, // stream number
-                                0, // offset in bytes
+            new VertexElement(  0, // offset in bytes
                                 VertexElementFormat.Vector3, // type of data
-                                VertexElementMethod.Default,
                                 VertexElementUsage.Position,
                                 0 // usage index
                             ),
 
-            new VertexElement(  0, // stream number
-                                sizeof(float) * 3, // offset in bytes
+            new VertexElement(  sizeof(float) * 3, // offset in bytes
                                 VertexElementFormat.Vector3, // type of data
-                                VertexElementMethod.Default,
                                 VertexElementUsage.Normal,
                                 0 // usage index
                             ),
                             
-            new VertexElement(  0, // stream number
-                                sizeof(float) * (3 + 3 ),
+            new VertexElement(  sizeof(float) * (3 + 3 ),
                                 VertexElementFormat.Vector4, // type of data
-                                VertexElementMethod.Default,
                                 VertexElementUsage.TextureCoordinate,
                                 0), // usage index
             
-            new VertexElement(  0, // stream number
-                                sizeof(float) * (3 + 3+4 ),
+            new VertexElement(  sizeof(float) * (3 + 3+4 ),
                                 VertexElementFormat.Vector4, // type of data
-                                VertexElementMethod.Default,
                                 VertexElementUsage.TextureCoordinate,
                                 1), // usage index
             

@@ -110,7 +110,6 @@ namespace Seltano.GameBase.Shapes
                     effect.Projection = Camera.Projection;
                     effect.World = modelTransform;
 
-                    effect.CommitChanges();
 
                     mesh.Draw();
 

@@ -12,7 +12,7 @@ namespace Seltano
     /// properties for high level input actions such as "move up through the menu"
     /// or "pause the game".
     /// </summary>
-    public class PoolsInputState
+    public class InputState
     {
         #region Fields
 
@@ -32,7 +32,7 @@ namespace Seltano
         /// <summary>
         /// Constructs a new input state.
         /// </summary>
-        public PoolsInputState()
+        public InputState()
         {
             CurrentKeyboardStates = new KeyboardState[MaxInputs];
             CurrentGamePadStates = new GamePadState[MaxInputs];
@@ -81,6 +81,69 @@ namespace Seltano
         {
             get { return IsKeyPress(Keys.Q) || 
                 IsButtonPress(Buttons.LeftShoulder); }
+        }
+        /// <summary>
+        /// Cycles the patient type: one step a press.
+        /// </summary>
+        public bool MenuRightShoulder
+        {
+            get { return IsNewKeyPress(Keys.E) ||
+                IsNewButtonPress(Buttons.RightShoulder); }
+        }
+
+        /// <summary>
+        /// Cycles the options of a selection screen, such as the game mode or location.
+        /// </summary>
+        public bool MenuToggle
+        {
+            get { return IsNewKeyPress(Keys.Tab) || IsNewButtonPress(Buttons.X); }
+        }
+
+        /// <summary>
+        /// Leaves the game at once from the quit screens.
+        /// </summary>
+        public bool MenuBuyGame
+        {
+            get { return IsNewKeyPress(Keys.X) || IsNewButtonPress(Buttons.X); }
+        }
+
+        /// <summary>
+        /// Turns the gameplay camera: -1 full left to 1 full right, from the right thumbstick,
+        /// the triggers or the keys A and D.
+        /// </summary>
+        public float CameraTurn
+        {
+            get
+            {
+                GamePadState pad = CurrentGamePadStates[BackgroundScreen.PreferredControllerIndex];
+                float turn = pad.ThumbSticks.Right.X + pad.Triggers.Right - pad.Triggers.Left;
+                if (IsKeyPress(Keys.D)) turn += 1;
+                if (IsKeyPress(Keys.A)) turn -= 1;
+                return MathHelper.Clamp(turn, -1, 1);
+            }
+        }
+
+        /// <summary>
+        /// The grid cursor moves one tile a press.
+        /// </summary>
+        public bool ActionUp
+        {
+            get { return IsNewKeyPress(Keys.Up) || IsNewButtonPress(Buttons.LeftThumbstickUp); }
+        }
+
+        public bool ActionDown
+        {
+            get { return IsNewKeyPress(Keys.Down) || IsNewButtonPress(Buttons.LeftThumbstickDown); }
+        }
+
+        public bool ActionLeft
+        {
+            get { return IsNewKeyPress(Keys.Left) || IsNewButtonPress(Buttons.LeftThumbstickLeft); }
+        }
+
+        public bool ActionRight
+        {
+            get { return IsNewKeyPress(Keys.Right) || IsNewButtonPress(Buttons.LeftThumbstickRight); }
         }
 
         /// <summary>
@@ -186,7 +249,7 @@ namespace Seltano
                 LastKeyboardStates[i] = CurrentKeyboardStates[i];
                 LastGamePadStates[i] = CurrentGamePadStates[i];
 
-                CurrentKeyboardStates[i] = Keyboard.GetState((PlayerIndex)i);
+                CurrentKeyboardStates[i] = Keyboard.GetState();
                 CurrentGamePadStates[i] = GamePad.GetState((PlayerIndex)i);
                 
             }
