@@ -47,16 +47,16 @@ namespace Seltano
         #region Public Properties
         public bool MenuUp
         {
-            get { return IsKeyPress(Keys.Up) || 
-                IsButtonPress(Buttons.LeftThumbstickUp); }
+            get { return IsNewKeyPress(Keys.Up) || 
+                IsNewButtonPress(Buttons.LeftThumbstickUp); }
         }
         /// <summary>
         /// Checks for a "menu down" input action.
         /// </summary>
         public bool MenuDown
         {
-            get { return IsKeyPress(Keys.Down) ||
-                IsButtonPress(Buttons.LeftThumbstickDown); }
+            get { return IsNewKeyPress(Keys.Down) ||
+                IsNewButtonPress(Buttons.LeftThumbstickDown); }
         }
 
 
@@ -151,8 +151,8 @@ namespace Seltano
         /// </summary>
         public bool MenuSelect
         {
-            get { return IsKeyPress(Keys.Space) || IsKeyPress(Keys.Enter) ||
-                        IsButtonPress(Buttons.A); }
+            get { return IsNewKeyPress(Keys.Space) || IsNewKeyPress(Keys.Enter) ||
+                        IsNewButtonPress(Buttons.A); }
         }
 
         public bool GameStartSelect

@@ -51,6 +51,11 @@ namespace Seltano
                 BackgroundScreen.PreferredControllerSelected = true;
                 BackgroundScreen.SignedInGamer = Gamer.SignedInGamers[(PlayerIndex)BackgroundScreen.PreferredControllerIndex];
             }
+            else
+            {
+                // The menu takes the keys: select on "Come on in :)" and cancel.
+                base.HandleInput(input);
+            }
         }
         #region Handle Input
 

@@ -113,7 +113,7 @@ namespace Seltano.Sounds
 
         #region Initialize
         /// <summary>
-        /// Paths are relative to the working directory. Only NoAudioHardwareException is caught. If
+        /// Paths are relative to the game's folder. Only NoAudioHardwareException is caught. If
         /// it is thrown after the engine was created, audioEngine stays set while soundBank stays
         /// null, so the category methods still run but Play returns early.
         /// </summary>

@@ -1,0 +1,23 @@
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+using static Seltano.Tests.GameRunner;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Seltano.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void SplashesLeadToTheMainMenu()
+        {
+            Run(Until<VelsalioSplashScreen>(),
+                Until<QuotationSplashScreen>(),
+                Key(Keys.Enter),
+                Until<SeltanoSplashScreen>(),
+                Key(Keys.Enter),
+                Until<BackgroundScreen>(),
+                Until<MainMenuScreen>());
+        }
+    }
+}
