@@ -22,12 +22,20 @@ namespace Seltano.Tests
         int frames;
         public Exception Failure;
 
+        /// <summary>The tests' storage device is a fresh temporary folder.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void UseTemporaryStorage() =>
+            Environment.SetEnvironmentVariable("SELTANO_STORAGE", Path.Combine(Path.GetTempPath(), "seltano-tests-" + Guid.NewGuid()));
+
         GameRunner(Game game, IEnumerable<Step> steps) : base(game) { this.steps = new Queue<Step>(steps); }
 
-        /// <summary>Runs a new game through the steps; the game exits after the last one.</summary>
+        /// <summary>
+        /// Runs a new game through the steps; the game exits after the last one. It is not
+        /// disposed: MonoGame cannot start another game in the same process after a dispose.
+        /// </summary>
         public static SeltanoGame Run(params Step[] steps)
         {
-            using var game = new SeltanoGame();
+            var game = new SeltanoGame();
             var runner = new GameRunner(game, steps);
             game.Components.Add(runner);
             game.Run();
