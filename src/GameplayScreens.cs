@@ -1175,6 +1175,7 @@ namespace Seltano
         {
             GraphicsDevice device = ScreenManager.Game.GraphicsDevice;
 
+            bloom.BeginDraw();
             device.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, Color.Gray, 1.0f, 0);
 
             bloom.Visible = false;

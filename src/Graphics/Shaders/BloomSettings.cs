@@ -7,11 +7,17 @@ namespace Seltano.Graphics.Shaders
     public class BloomSettings
     {
         public readonly string Name;
+        /// <summary>Brightness (0 to 1) below which nothing glows; 0 makes the whole scene glow.</summary>
         public readonly float BloomThreshold;
+        /// <summary>Deviation of the gaussian blur, in half-size texels: how far the glow spreads.</summary>
         public readonly float BlurAmount;
+        /// <summary>How strongly the glow is added.</summary>
         public readonly float BloomIntensity;
+        /// <summary>How strongly the scene itself is kept.</summary>
         public readonly float BaseIntensity;
+        /// <summary>Colour of the glow: 0 grey, 1 as drawn, more than 1 stronger colours.</summary>
         public readonly float BloomSaturation;
+        /// <summary>Colour of the scene under the glow, as BloomSaturation.</summary>
         public readonly float BaseSaturation;
 
         public BloomSettings(string name, float bloomThreshold, float blurAmount,
@@ -27,6 +33,9 @@ namespace Seltano.Graphics.Shaders
             BaseSaturation = baseSaturation;
         }
 
+        /// <summary>
+        /// The looks the game uses: 2 while playing, 4 while paused.
+        /// </summary>
         public static BloomSettings[] PresetSettings =
         {
             //                Name           Thresh  Blur Bloom  Base  BloomSat BaseSat
