@@ -10,9 +10,9 @@ namespace Seltano.Tests
     public class ContentTests
     {
         [Fact]
-        public void EveryModelAndEffectLoadsWithTheParametersTheCodeSets()
-        {
-            Run(Do(screens =>
+        public void EveryModelAndEffectLoadsWithTheParametersTheCodeSets() => Run(LoadEverything);
+
+        static Step[] LoadEverything() => new[] { Do(screens =>
             {
                 var content = screens.Game.Content;
                 var device = screens.GraphicsDevice;
@@ -37,7 +37,6 @@ namespace Seltano.Tests
                 translucent.Parameters["fx_Texture"].SetValue(content.Load<Texture2D>("Textures/grid"));
                 translucent.CurrentTechnique.Passes[0].Apply();
                 content.Load<Effect>("Effects/IconShader").CurrentTechnique.Passes[0].Apply();
-            }));
-        }
+            }) };
     }
 }

@@ -8,16 +8,13 @@ namespace Seltano.Tests
 {
     public class StartTests
     {
-        [Fact]
-        public void SplashesLeadToTheMainMenu()
+        static Step[] Splashes() => new[]
         {
-            Run(Until<VelsalioSplashScreen>(),
-                Until<QuotationSplashScreen>(),
-                Key(Keys.Enter),
-                Until<SeltanoSplashScreen>(),
-                Key(Keys.Enter),
-                Until<BackgroundScreen>(),
-                Until<MainMenuScreen>());
-        }
+            Until<VelsalioSplashScreen>(), Until<QuotationSplashScreen>(), Key(Keys.Enter),
+            Until<SeltanoSplashScreen>(), Key(Keys.Enter), Until<BackgroundScreen>(), Until<MainMenuScreen>()
+        };
+
+        [Fact]
+        public void SplashesLeadToTheMainMenu() => Run(Splashes);
     }
 }

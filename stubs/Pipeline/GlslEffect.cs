@@ -8,7 +8,7 @@
 // which MonoGame uploads as its constant buffers) and reached through #defines. Matrices multiply
 // as in XNA: "vec4(p, 1.0) * wvp". Vertex attributes are named after the vertex element usage and
 // index: position, normal, texcoord0, color0, tangent0, ... The vertex shader gets MonoGame's
-// posFixup step (render-target flip, half-pixel offset) appended to its main().
+// posFixup step (render-target flip, half-pixel offset, depth range) appended to its main().
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -144,7 +144,8 @@ namespace Seltano.Pipeline
                 head.Append("uniform vec4 posFixup;\n");
                 glsl = Regex.Replace(glsl, @"\bvoid\s+main\s*\(", "void user_main(") +
                        "\nvoid main()\n{\n\tuser_main();\n\tgl_Position.y = gl_Position.y * posFixup.y;\n" +
-                       "\tgl_Position.xy += posFixup.zw * gl_Position.ww;\n}\n";
+                       "\tgl_Position.xy += posFixup.zw * gl_Position.ww;\n" +
+                       "\tgl_Position.z = gl_Position.z * 2.0 - gl_Position.w;\n}\n";
             }
             byte[] code = Encoding.ASCII.GetBytes(head + glsl);
 
