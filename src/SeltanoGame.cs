@@ -205,7 +205,7 @@ namespace Seltano
             if (StorageDevice != null && StorageDevice.IsConnected)
             {
                 using (StorageContainer container = StorageDevice.OpenContainer
-                ("Azubi's Pool Of Seltano"))
+                ("Synevel's Pool Of Seltano"))
                 {
                     string path = Path.Combine(container.Path, "HighScores9d.xml");
                     // A missing file is not an error: SaveData keeps its previous value, which may

@@ -27,7 +27,10 @@ namespace Seltano.Tests
 
         /// <summary>The tests' storage device is a fresh temporary folder, which the games started from them share.</summary>
         [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void UseTemporaryStorage() => NewStorage();
+        internal static void UseTemporaryStorage()
+        {
+            if (Environment.GetEnvironmentVariable("SELTANO_STORAGE") == null) NewStorage();
+        }
 
         public static void NewStorage() =>
             Environment.SetEnvironmentVariable("SELTANO_STORAGE", Path.Combine(Path.GetTempPath(), "seltano-tests-" + Guid.NewGuid()));

@@ -34,7 +34,7 @@ namespace Seltano.Tests
         /// Moves the cursor to the tile with the given index, row * 10 + column. With the camera
         /// unturned the stick's left and right step the rows up and down, its up and down the columns.
         /// </summary>
-        static Step CursorTo(Func<int> index) => Then(s =>
+        internal static Step CursorTo(Func<int> index) => Then(s =>
         {
             int from = Pool(s).GetCurrentGrid().Index, rows = index() / 10 - from / 10, columns = index() % 10 - from % 10;
             return Enumerable.Range(0, Math.Abs(rows)).Select(_ => Stick(-Math.Sign(rows), 0))
