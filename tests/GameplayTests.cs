@@ -118,5 +118,48 @@ namespace Seltano.Tests
                 Until<MessageBoxScreen>(), Press(Buttons.A),
                 Until<MainMenuScreen>(),
             }).ToArray();
+
+        [Fact]
+        public void TheCursorStaysOnTheGridAndTurnsWithTheCamera() => Run(CursorRules);
+
+        static Step[] CursorRules()
+        {
+            Step At(int tile) => Until(s => Pool(s).GetCurrentGrid().Index == tile);
+            Step Camera(float angle) => Do(s => GameWorld.PoolWater.CameraAngle = angle);
+            return ToPlay(0).Concat(new[]
+            {
+                At(93), Stick(-1, 0), Wait(5), At(93),        // row 9 is the last: left goes nowhere
+                Stick(0, 1), At(94),                           // camera unturned: down is the next column
+                Camera(180), Stick(0, 1), At(93),              // seen from the far side down goes back
+                Camera(90), Stick(1, 0), At(94),               // from the left side right is the next column
+                Camera(-90), Stick(0, 1), At(84),              // from the right side down is the row before
+            }).ToArray();
+        }
+
+        [Fact]
+        public void PlacementFollowsTheTilesAndThePatientsLeft() => Run(PlacementRules);
+
+        static Step[] PlacementRules()
+        {
+            int archTile = -1, freeTile = -1;
+            return ToPlay(0).Concat(new[]
+            {
+                Do(s =>
+                {
+                    archTile = Pool(s).grids.First(g => g.Grid_Occupant == Grid.HiddenOccupant.ArchAngel_Main).Index;
+                    freeTile = Pool(s).grids.First(g => g.Grid_Occupant == Grid.HiddenOccupant.None && g.Index != 93).Index;
+                }),
+                CursorTo(() => archTile), Press(Buttons.A),
+                Until(s => Level(s).PlayerScore == 150 && Level(s).Total_Leprous == 4), // 50 points times 3
+                Wait(130), Press(Buttons.A), Wait(10),                                  // the tile is taken
+                Until(s => Level(s).Total_Leprous == 4 && Level(s).PlayerScore == 150),
+                Do(s => Level(s).Total_Palsy = 0), Press(Buttons.RightShoulder),
+                CursorTo(() => freeTile), Wait(130), Press(Buttons.A),                  // no Palsy patient left
+                Until(s => Level(s).WarningMessage == "Choose another patient!" &&
+                    Pool(s).GetCurrentGrid().Grid_Status == Grid.GridStatus.None),
+                Press(Buttons.RightShoulder), Press(Buttons.RightShoulder), Press(Buttons.RightShoulder),
+                Press(Buttons.RightShoulder), Until(s => Level(s).CurrentManType == 0), // the types wrap round
+            }).ToArray();
+        }
     }
 }
