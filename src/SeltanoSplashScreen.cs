@@ -53,10 +53,8 @@ namespace Seltano
             }
             else
             {
-                // The menu takes the keys: select on "Come on in :)" and cancel; the gamer signed
-                // in on entering is recorded as on the controller's path.
+                // The menu takes the keys: select on "Come on in :)" and cancel.
                 base.HandleInput(input);
-                BackgroundScreen.SignedInGamer = Gamer.SignedInGamers[(PlayerIndex)BackgroundScreen.PreferredControllerIndex];
             }
         }
         #region Handle Input
