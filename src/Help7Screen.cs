@@ -82,7 +82,7 @@ namespace Seltano
         {
             Seltano.Sounds.Sound.Play("ButtonClick1");
             ExitScreen();
-            ScreenManager.AddScreen(new Help6Screen(ScreenManager, ParentScreen));
+            ScreenManager.AddScreen(new Help6bScreen(ScreenManager, ParentScreen));
         }
 
         protected override void OnQuitScreen()
