@@ -172,7 +172,7 @@ namespace Seltano
                     if (Gamer.SignedInGamers[(PlayerIndex)BackgroundScreen.PreferredControllerIndex] != null)
                     {
                         ScreenManager.GamerSignedIn = true;
-                        ScreenManager.CurrentGamer =
+                        ScreenManager.CurrentGamer = BackgroundScreen.SignedInGamer =
                             Gamer.SignedInGamers[(PlayerIndex)BackgroundScreen.PreferredControllerIndex];
                         ScreenManager.CurrentGamerTag = ScreenManager.CurrentGamer.Gamertag;
                         // The profile picture is kept on ScreenManager, together with the gamer
