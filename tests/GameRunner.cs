@@ -55,7 +55,7 @@ namespace Seltano.Tests
             var runner = new GameRunner(game, (Step[])scenario.Invoke(null, null));
             game.Components.Add(runner);
             game.Run();
-            if (runner.Failure == null && runner.steps.Count == 0) return 0;
+            if (runner.Failure == null && (runner.steps.Count == 0 || exitExpected && runner.steps.Count == 1)) return 0;
             Console.Error.WriteLine(runner.Failure?.ToString() ?? "the game closed before the last step");
             return 1;
         }
@@ -130,6 +130,14 @@ namespace Seltano.Tests
         }
 
         public static Step Do(Action<ScreenManager> action) => s => { action(s); return true; };
+
+        static bool exitExpected;
+
+        /// <summary>
+        /// The last step of a scenario whose game exits by itself: runs the given step (none for a
+        /// game that leaves on its own timer) and is done only when the game closes.
+        /// </summary>
+        public static Step Exits(Step trigger = null) => s => { exitExpected = true; trigger?.Invoke(s); return false; };
     }
 
     /// <summary>The SDL library MonoGame ships, loaded by the same file MonoGame loads.</summary>

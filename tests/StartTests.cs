@@ -8,7 +8,7 @@ namespace Seltano.Tests
 {
     public class StartTests
     {
-        static Step[] Splashes() => new[]
+        internal static Step[] Splashes() => new[]
         {
             Until<VelsalioSplashScreen>(), Until<QuotationSplashScreen>(), Key(Keys.Enter),
             Until<SeltanoSplashScreen>(), Key(Keys.Enter), Until<BackgroundScreen>(), Until<MainMenuScreen>()

@@ -35,9 +35,13 @@ namespace Microsoft.Xna.Framework.GamerServices
                 Gamer.SignedInGamers.SignIn(new SignedInGamer(Environment.UserName, PlayerIndex.One));
         }
 
+        /// <summary>Whom the offer was last shown to (null before any), for the tests to see.</summary>
+        public static PlayerIndex? MarketplaceShownTo { get; private set; }
+
         /// <summary>Opens the offer and completes no purchase: the game stays a trial.</summary>
         public static void ShowMarketplace(PlayerIndex player)
         {
+            MarketplaceShownTo = player;
         }
 
         public static IAsyncResult BeginShowStorageDeviceSelector(AsyncCallback callback, object state)
