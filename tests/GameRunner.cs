@@ -150,10 +150,15 @@ namespace Seltano.Tests
         delegate int AttachVirtualFn(byte[] desc);
         delegate IntPtr OpenFn(int index);
         delegate int SetVirtualFn(IntPtr joystick, int index, short value);
+        static readonly IntPtr library = NativeLibrary.Load(
+            Directory.GetFiles(AppContext.BaseDirectory, "libSDL2-2.0.so.0", SearchOption.AllDirectories)
+                .OrderBy(f => f.Contains(RuntimeInformation.RuntimeIdentifier) ? 0 : 1).First());
         static readonly PushEventFn pushEvent = Export<PushEventFn>("SDL_PushEvent");
+        static readonly SetVirtualFn setButton = Export<SetVirtualFn>("SDL_JoystickSetVirtualButton");
+        static readonly SetVirtualFn setAxis = Export<SetVirtualFn>("SDL_JoystickSetVirtualAxis");
         static IntPtr pad;
 
-        static T Export<T>(string name) => Marshal.GetDelegateForFunctionPointer<T>(NativeLibrary.GetExport(Library, name));
+        static T Export<T>(string name) => Marshal.GetDelegateForFunctionPointer<T>(NativeLibrary.GetExport(library, name));
 
         /// <summary>
         /// Attaches a virtual Xbox-style controller (SDL's virtual joystick, mapped as a game
@@ -180,21 +185,11 @@ namespace Seltano.Tests
         };
 
         public static void Button(Buttons button, bool down) =>
-            Assert.Equal(0, Export<SetVirtualFn>("SDL_JoystickSetVirtualButton")(pad, Array.IndexOf(padButtons, button), (short)(down ? 1 : 0)));
+            Assert.Equal(0, setButton(pad, Array.IndexOf(padButtons, button), (short)(down ? 1 : 0)));
 
         /// <summary>Axes: 0, 1 left stick X and Y (down is positive), 2, 3 the right stick, 4, 5 the triggers.</summary>
         public static void Axis(int axis, short value) =>
-            Assert.Equal(0, Export<SetVirtualFn>("SDL_JoystickSetVirtualAxis")(pad, axis, value));
-
-        public static IntPtr Library
-        {
-            get
-            {
-                string file = Directory.GetFiles(AppContext.BaseDirectory, "libSDL2-2.0.so.0", SearchOption.AllDirectories)
-                    .OrderBy(f => f.Contains(RuntimeInformation.RuntimeIdentifier) ? 0 : 1).First();
-                return NativeLibrary.Load(file);
-            }
-        }
+            Assert.Equal(0, setAxis(pad, axis, value));
 
         static readonly Dictionary<Keys, int> symbols = new Dictionary<Keys, int>
         {
