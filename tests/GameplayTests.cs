@@ -120,6 +120,24 @@ namespace Seltano.Tests
             }).ToArray();
 
         [Fact]
+        public void QuittingAfterAnArchAngelHasAppearedReachesTheMenu() => Run(QuitAfterArchAngel);
+
+        static Step[] QuitAfterArchAngel()
+        {
+            int archTile = -1;
+            return ToPlay(0).Concat(new[]
+            {
+                Do(s => archTile = Pool(s).grids.First(g => g.Grid_Occupant == Grid.HiddenOccupant.ArchAngel_Main).Index),
+                CursorTo(() => archTile), Press(Buttons.A),
+                Until(s => Level(s).currentAngel is Angel arch && arch.IsFinallyVisible && Level(s).arch_Angels.Contains(arch)),
+                Press(Buttons.Start), Until<PauseMenuScreen>(),
+                Stick(0, 1), Stick(0, 1), Press(Buttons.A), // Quit Game
+                Until<MessageBoxScreen>(), Press(Buttons.A),
+                Until<MainMenuScreen>(), Wait(60), Until<MainMenuScreen>(),
+            }).ToArray();
+        }
+
+        [Fact]
         public void TheCursorStaysOnTheGridAndTurnsWithTheCamera() => Run(CursorRules);
 
         static Step[] CursorRules()

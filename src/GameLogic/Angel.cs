@@ -99,7 +99,7 @@ namespace Seltano.GameLogic
         #region Update
         public override void Update(GameTime time)
         {
-
+            if (!Enabled) return; // UnLoad may disable it earlier in the frame, as XNA then skipped it
             TempMove(time);
             float DeltaTime = (float)time.ElapsedGameTime.TotalSeconds;
 
