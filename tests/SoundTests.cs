@@ -28,13 +28,19 @@ namespace Seltano.Tests
             foreach (string cue in Cues)
                 Sound.Play(cue);
             foreach (string cue in new[] { "background001", "water-stream-1" })
-                Assert.True(Sound.Play3DCue(cue, new Emitter()).IsPlaying);
+            {
+                var playing = Sound.Play3DCue(cue, new Emitter());
+                Assert.True(playing.IsPlaying);
+                Sound.StopSound(cue); // the cue that plays, not a new one
+                Assert.True(playing.IsStopped);
+            }
             foreach (string category in new[] { "Music", "Default", "Interface", "MachineGun" })
             {
                 Sound.SetCategoryVolume(category, 0.5f);
                 Sound.StopCategory(category);
                 Sound.ResumeCategory(category);
             }
+            Sound.SetVolumes(0.5f, 1f);
             Sound.StopFiringSound();
             Sound.Update();
             Assert.Throws<System.ArgumentException>(() => Sound.Play("no such cue"));

@@ -93,6 +93,11 @@ namespace Seltano.Sounds
         private static AudioCategory defaultCategory;
         private static AudioCategory musicCategory;
 
+        /// <summary>
+        /// The last cue played under each name, so StopMusic and StopSound can stop it by name.
+        /// </summary>
+        private static Dictionary<string, Cue> playingCues = new Dictionary<string, Cue>();
+
         #region Private Music Play Variables
         private static Song gameMusic;
         #endregion Private Music Play Variables
@@ -124,6 +129,8 @@ namespace Seltano.Sounds
                 audioEngine = new AudioEngine("Content/Audio/Seltano.xgs");
                 waveBank = new WaveBank(audioEngine, "Content/Audio/Wave Bank.xwb");
                 soundBank = new SoundBank(audioEngine, "Content/Audio/Sound Bank.xsb");
+                defaultCategory = audioEngine.GetCategory("Default");
+                musicCategory = audioEngine.GetCategory("Music");
 
             }
             catch (NoAudioHardwareException exc)
@@ -143,7 +150,9 @@ namespace Seltano.Sounds
         {
             // Lets calls go through silently when no sound bank was loaded.
             if (soundBank == null) return;
-            soundBank.PlayCue(soundName);
+            Cue cue = soundBank.GetCue(soundName);
+            cue.Play();
+            playingCues[soundName] = cue;
         }
 
         public static void Play(Sounds sound)
@@ -190,14 +199,16 @@ namespace Seltano.Sounds
         public static void StopMusic(string music)
         {
             if (soundBank == null) return;
-            Cue cue = soundBank.GetCue(music);
-            cue.Stop(AudioStopOptions.Immediate);
+            Cue cue;
+            if (playingCues.TryGetValue(music, out cue))
+                cue.Stop(AudioStopOptions.Immediate);
         }
         public static void StopSound(string sound)
         {
             if (soundBank == null) return;
-            Cue cue = soundBank.GetCue(sound);
-            cue.Stop(AudioStopOptions.Immediate);
+            Cue cue;
+            if (playingCues.TryGetValue(sound, out cue))
+                cue.Stop(AudioStopOptions.Immediate);
         }
         /// <summary>
         /// Starts a new instance of the cue, blocks the calling thread for 10 ms, then stops that
@@ -210,6 +221,7 @@ namespace Seltano.Sounds
             cue.Play();
             System.Threading.Thread.Sleep(10);
             cue.Stop(AudioStopOptions.Immediate);
+            cue.Dispose();
         }
         #endregion Methods For Playing Sounds
 
@@ -252,12 +264,13 @@ namespace Seltano.Sounds
         #endregion Update
 
         /// <summary>
-        /// Needs soundBank loaded by Initialize; unlike Play, this method does not check for null.
+        /// Returns null, like Play returns silently, when no sound bank was loaded.
         /// The cue gets its 3D settings before Play so it starts at the emitter's place, then joins
         /// activeCues so Update keeps it moving.
         /// </summary>
         public static Cue Play3DCue(string cueName, IAudioEmitter emitter)
         {
+            if (soundBank == null) return null;
             Cue3D cue3D;
 
             if (cuePool.Count > 0)
@@ -275,6 +288,7 @@ namespace Seltano.Sounds
             Apply3D(cue3D);
             cue3D.Cue.Play();
             activeCues.Add(cue3D); 
+            playingCues[cueName] = cue3D.Cue;
 
             return cue3D.Cue;
         }
@@ -299,6 +313,7 @@ namespace Seltano.Sounds
         /// <returns></returns>
         public static Cue Play3DCue(string cueName, IAudioEmitter emitter, object nothing)
         {
+            if (soundBank == null) return null;
             Cue3D cue3D;
 
             if (cuePool.Count > 0)
@@ -317,6 +332,7 @@ namespace Seltano.Sounds
             cue3D.Cue.Play();
 
             activeCues.Add(cue3D);
+            playingCues[cueName] = cue3D.Cue;
 
             return cue3D.Cue;
         }
