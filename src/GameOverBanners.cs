@@ -39,7 +39,7 @@ namespace Seltano
         Rectangle safeArea;
 
         /// <summary>
-        /// A value from 0 to 1 that scales the banner's slide and bob; LoadContents starts it at 1.
+        /// A value from 0 to 1 that scales the banner's slide and bob; LoadContents starts it at 0.
         /// </summary>
         float TransitionPosition;
 
@@ -60,7 +60,7 @@ namespace Seltano
             this.GameOverTexture2 = base.Game.Content.Load<Texture2D>(Seltano.HelperClasses.AssetsPaths.HUD_DIRECTORY + "GameOver2");
 
             Viewport viewport = this.Game.GraphicsDevice.Viewport;
-            TransitionPosition = 1;
+            TransitionPosition = 0;
         }
 
         public void UnLoad()

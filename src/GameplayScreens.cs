@@ -123,6 +123,12 @@ namespace Seltano
 
             camera = ScreenManager.Game.Services.GetService(typeof(FixedCamera)) as FixedCamera;
 
+            // The parameterless constructor names no level: the untimed one is played.
+
+            if (level == null)
+
+                level = new Level1(ScreenManager.Game);
+
             ScreenManager.Game.Components.Add(level);
             level.UpdateOrder = 2;
 
@@ -336,7 +342,8 @@ namespace Seltano
 
                 if (!Guide.IsTrialMode)
                 {
-                    if (level.PlayerScore > SeltanoGame.SaveData.HiScore[0])
+                    GameData data = SeltanoGame.SaveData;
+                    if (level.PlayerScore > new[] { data.HiScore, data.HiScore2, data.HiScore3, data.HiScore4, data.HiScore5 }[BackgroundScreen.ModeIndex][0])
                     {
                         hud.GameOverBanner.GameOverState = (int)GameOverStates.NEWHIGH;
                     }

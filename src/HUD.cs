@@ -228,9 +228,10 @@ namespace Seltano
         public void SetAnimatedScores(string score, Vector3 Locaction)
         {
             this.isDrawingAnimatedScore = true;
-            // Each call replaces the text and the start point, so a new score takes over from one
-            // that is still floating.
+            // Each call replaces the text, the start point and the rise, so a new score takes over
+            // from one that is still floating.
             this.animatedScore = "+" + score;
+            this.TransitionPosition = 0;
 
             // The world position is raised 2 units before it is projected to screen pixels, so the
             // text starts just above the point scored.
@@ -386,7 +387,7 @@ namespace Seltano
                         if (this.iconBlinkDelay > 1)
                         {
                             this.spriteBatch.Draw(this.Patient_Icons[i],
-                                new Rectangle(safeArea.X + patX, safeArea.Y + patY, patWidth, patHeight),
+                                new Rectangle(patX, safeArea.Y + patY, patWidth, patHeight),
                                 new Color(255, 255, 255, 255));
                         }
                         else if (this.iconBlinkDelay <= 0)
@@ -397,7 +398,7 @@ namespace Seltano
                     else
                     {
                         this.spriteBatch.Draw(this.Patient_Icons[i],
-                            new Rectangle(safeArea.X + patX, safeArea.Y + patY, patWidth, patHeight),
+                            new Rectangle(patX, safeArea.Y + patY, patWidth, patHeight),
                             new Color(255, 255, 255, 255));
                     }
                     // This advances for every icon, so a hidden current icon still leaves its gap.

@@ -200,13 +200,13 @@ namespace Seltano
             Vector2 offSet = new Vector2(0, 0);
 
             // Squaring makes the slide ease in. A TransitionPosition of 0.5 gives an offset of
-            // 0.25, which is 128 pixels to the right outside the Active state.
+            // 0.25, which is 128 pixels to the right while transitioning off.
             float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
             Vector2 origin = new Vector2(0, 0);
 
-            // Only the Active state shifts the page left, by up to 256 pixels. Every other state,
-            // including transitioning on or off, shifts it right by up to 512 pixels.
-            if (this.ScreenState == ScreenState.Active)
+            // Transitioning on shifts the page left, by up to 256 pixels. Every other state shifts
+            // it right by up to 512 pixels.
+            if (this.ScreenState == ScreenState.TransitionOn)
             {
                 offSet.X -= transitionOffset * 256;
                 origin.X -= transitionOffset * 256;

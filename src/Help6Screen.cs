@@ -151,7 +151,7 @@ namespace Seltano
             Vector2 DoublePosition = new Vector2(0f, 0f);
 
             // Slide background animation
-            if (ScreenState == ScreenState.TransitionOff)
+            if (ScreenState == ScreenState.TransitionOn)
             {
                 position.X -= transitionOffset * 256;
                 DoublePosition.X -= transitionOffset * 256;

@@ -62,10 +62,13 @@ namespace Seltano
         }
 
         /// <summary>
-        /// Loads the background and the high score data.
+        /// Loads the background and the high score data; a screen made without a manager loads
+        /// them in LoadContent, once AddScreen has given it one.
         /// </summary>
         void StartScreen()
         {
+            if (this.ScreenManager == null)
+                return;
             BackGroundTexture = this.ScreenManager.Game.Content.Load<Texture2D>(AssetsPaths.TEXTURES_DIRECTORY + "HighScores//HighScoresBg");
 
             // entry screens have nothing to menu-entries to display - only a single background image
@@ -84,6 +87,12 @@ namespace Seltano
                 BackgroundScreen.SignedInGamer.Presence.PresenceMode = Microsoft.Xna.Framework.GamerServices.GamerPresenceMode.Leaderboards;
             }
 
+        }
+
+        public override void LoadContent()
+        {
+            if (BackGroundTexture == null)
+                StartScreen();
         }
 
         /// <summary>

@@ -370,7 +370,7 @@ namespace Seltano
         /// </summary>
         public bool IsMenuQuit(PlayerIndex playerIndex)
         {
-            return IsNewKeyPress(Keys.Home, playerIndex) || IsNewButtonPress(Buttons.Y, playerIndex);
+            return IsNewKeyPress(Keys.End, playerIndex) || IsNewButtonPress(Buttons.Y, playerIndex);
         }
 
         #endregion

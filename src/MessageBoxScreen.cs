@@ -3,7 +3,8 @@
  * button hint appended, or take a ready-made image; all of them mark the screen as a popup with
  * 0.2 s fades. HandleInput raises Accepted or Cancelled so the caller can react, then exits the
  * box; CancelOnly blocks acceptance. Draw dims whatever lies beneath and slides the image into the
- * centre of the viewport. It draws only gradientTexture2, which only the texture constructors set.
+ * centre of the viewport. The text constructors have no image: theirs is the gradient texture, with
+ * the message written on it.
  */
 using System;
 
@@ -115,6 +116,8 @@ namespace Seltano
         {
             ContentManager content = ScreenManager.Game.Content;
             gradientTexture = content.Load<Texture2D>(AssetsPaths.TEXTURES_DIRECTORY + "gradient");
+            if (gradientTexture2 == null)
+                gradientTexture2 = gradientTexture;
         }
 
         #endregion
@@ -209,6 +212,8 @@ namespace Seltano
             spriteBatch.Draw(gradientTexture2,
                 projection,
                 color);
+            if (message != null)
+                spriteBatch.DrawString(ScreenManager.Font, message, position + (new Vector2(projection.Width, projection.Height) - ScreenManager.Font.MeasureString(message)) / 2, color);
 
             spriteBatch.End();
         }

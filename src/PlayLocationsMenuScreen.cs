@@ -83,7 +83,10 @@ namespace Seltano
             // The checks run in this order, so a quit input that frame blocks continue, back and
             // cancel.
             if (input.MenuQuit == true)
+            {
+                OnQuitScreen();
                 return;
+            }
             else
                 if (input.MenuContinue)
                 {
@@ -104,7 +107,9 @@ namespace Seltano
         }
         protected override void OnContinue()
         {
-            // Each call stacks a new selection screen; passing this lets that screen call GoBack.
+            // Passing this lets that screen call GoBack; the flag keeps Update from opening a second
+            // one after a Continue press.
+            IsOnBackGround = true;
             ScreenManager.AddScreen(new GameLocationSelectionScreen(ScreenManager, this));
         }
 

@@ -129,8 +129,9 @@ namespace Seltano
         /// </summary>
         protected override void OnContinue()
         {
-            // Each call adds another selection screen, so pressing Continue after the automatic
-            // hand-off opens a second one.
+            // Set here too, so that a Continue press before the automatic hand-off is not followed
+            // by a second selection screen.
+            IsOnBackGround = true;
             ScreenManager.AddScreen(new GameModeSelectionScreen(ScreenManager, this));
         }
 

@@ -92,6 +92,7 @@ namespace Seltano
 
         protected override void OnBack()
         {
+            isKilled = true;
             TransitionOffTime = TimeSpan.FromSeconds(1.0);
             Sound.Play("ButtonClick1");
             ExitScreen();

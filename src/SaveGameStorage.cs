@@ -35,14 +35,14 @@ namespace Seltano
         {
             string filePath = Path.Combine(container.Path, FileName);
 
-            FileStream dataFile;
-            dataFile = File.Open(filePath, FileMode.Create);
+            using (FileStream dataFile = File.Open(filePath, FileMode.Create))
+            {
+                XmlSerializer serialiser = new XmlSerializer(typeof(GameData));
+                serialiser.Serialize(dataFile, sg);
 
-            XmlSerializer serialiser = new XmlSerializer(typeof(GameData));
-            serialiser.Serialize(dataFile, sg);
-
-            dataFile.Flush();
-            dataFile.Close();
+                dataFile.Flush();
+                dataFile.Close();
+            }
 
         }
 
@@ -71,13 +71,13 @@ namespace Seltano
                 return sg;
             }
 
-            FileStream data;
+            using (FileStream data = File.Open(filePath, FileMode.OpenOrCreate, FileAccess.Read))
+            {
+                XmlSerializer serializer = new XmlSerializer(typeof(GameData));
+                sg = (GameData)serializer.Deserialize(data);
 
-            data = File.Open(filePath, FileMode.OpenOrCreate, FileAccess.Read);
-            XmlSerializer serializer = new XmlSerializer(typeof(GameData));
-            sg = (GameData)serializer.Deserialize(data);
-
-            data.Close();
+                data.Close();
+            }
 
             return sg;
 

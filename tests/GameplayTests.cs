@@ -42,10 +42,28 @@ namespace Seltano.Tests
         });
 
         [Fact]
-        public void NewGameLeadsThroughModeAndLocationToPlay() => Run(FourMinutes);
+        public void NewGameLeadsThroughModeAndLocationToPlay()
+        {
+            Run(FourMinutes);
+            Run(EarlyContinue);
+            Run(NoLevelNamed);
+        }
 
         static Step[] FourMinutes() => ToPlay(1).Append(
             Until(s => Level(s) is Level2 timed && timed.GamePlayDuration < 240 && timed.GamePlayDuration > 230)).ToArray();
+
+        // Continue pressed before the play options hand on by themselves opens one mode screen.
+        static Step[] EarlyContinue() => ToMainMenu.Concat(new[]
+        {
+            Wait(60), Stick(0, 1), Press(Buttons.A), Until<PlayOptionsMenuScreen>(), Press(Buttons.A),
+            Until<GameModeSelectionScreen>(), Wait(90), Do(s => Assert.Single(s.GetScreens().OfType<GameModeSelectionScreen>())),
+        }).ToArray();
+
+        // A gameplay screen made with no level plays the untimed one.
+        static Step[] NoLevelNamed() => ToMainMenu.Concat(new[]
+        {
+            Do(s => LoadingScreen.Load(s, true, new GameplayScreen())), Until(s => Level(s) is Level1 && Level(s).Enabled), Wait(30),
+        }).ToArray();
 
         [Fact]
         public void PatientsHealedOnAngelTilesScoreAndMissesShowTheStar() => Run(HitAndMiss);
@@ -117,6 +135,8 @@ namespace Seltano.Tests
                 Stick(0, 1), Stick(0, 1), Press(Buttons.A), // Quit Game
                 Until<MessageBoxScreen>(), Press(Buttons.A),
                 Until<MainMenuScreen>(),
+                Do(s => s.AddScreen(new MessageBoxScreen("Quit?"))), Wait(30), Press(Buttons.B), // a text box shows
+                Until(s => !s.GetScreens().Any(x => x is MessageBoxScreen)),
             }).ToArray();
 
         [Fact]

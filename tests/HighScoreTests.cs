@@ -29,6 +29,8 @@ namespace Seltano.Tests
                 }),
                 CursorTo(() => angelTile), Press(Buttons.A),
                 Until(s => Level(s).PlayerDone && Level(s).PlayerScore == 50),
+                // 50 is no new high: the trial's tables are blank, the full game's mode table starts at 95
+                Wait(5), Do(s => Assert.Equal(0, s.Game.Components.OfType<HUD>().Single().GameOverBanner.GameOverState)),
                 Wait(60), Press(Buttons.Back), Until<MainMenuScreen>(),
             };
         }
@@ -62,6 +64,7 @@ namespace Seltano.Tests
                 }),
                 Wait(60), Stick(0, 1), Stick(0, 1), Press(Buttons.A), // HighScores
                 Until<HighScoresScreen>(),
+                Do(s => s.AddScreen(new HighScoresScreen())), Wait(30), // made before it has a manager
             }).ToArray();
         }
 
