@@ -74,6 +74,7 @@ namespace Seltano.Tests
                 Press(Buttons.A),
                 Until(s => !Pool(s).IsSuccessHit && Level(s).PlayerScore == 35 &&
                     Level(s).man.Any(m => m.isVisible && m.CurrentAnimation == Man2.PlayerAnimations.Disappointed01)),
+                Until(s => Level(s).GamePlayDuration < 85), // the untimed level counts its seconds too
             }).ToArray();
         }
 

@@ -1,8 +1,8 @@
 /*
  * Defines the first game level as a thin subclass of GameLevels. Loading, initialization,
  * unloading, drawing of the men and disposal all pass straight to the base class. Its only step of
- * its own is in Update, which reduces GamePlayDuration by the elapsed time cast to a whole number
- * of seconds, then checks Enabled before running the base update.
+ * its own is in Update, which reduces GamePlayDuration by the elapsed seconds, then checks Enabled
+ * before running the base update.
  */
 #region Using Statements
 using Microsoft.Xna.Framework;
@@ -64,7 +64,7 @@ namespace Seltano.GameLogic
             float deltaTime = (float)(gameTime.ElapsedGameTime.TotalSeconds);
 
 
-            GamePlayDuration -= (int)deltaTime;
+            GamePlayDuration -= deltaTime;
             // A disabled level has already had its duration reduced above, but it skips
             // base.Update and everything that call drives for this frame.
             if (!Enabled)
