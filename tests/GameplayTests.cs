@@ -135,6 +135,7 @@ namespace Seltano.Tests
                 Stick(0, 1), Stick(0, 1), Press(Buttons.A), // Quit Game
                 Until<MessageBoxScreen>(), Press(Buttons.A),
                 Until<MainMenuScreen>(), Wait(60), Until<MainMenuScreen>(),
+                Do(s => Assert.DoesNotContain(s.Game.Components, c => c is Angel || c is Map)), // the game's are all gone
             }).ToArray();
         }
 

@@ -8,7 +8,7 @@
  * patient), PoolArea.DecideHit, CheckAngelType (reveal the occupant and store it in
  * currentGridOccupant) and ComputePlayerScore, and that order must hold because each step reads
  * fields the one before it set. A delay of about two seconds after each select press blocks
- * repeated placements, and UnLoad removes the men and arch angels from Game.Components and must be
+ * repeated placements, and UnLoad removes the men and angels from Game.Components and must be
  * the last call.
  */
 using System.Collections.Generic;
@@ -412,8 +412,8 @@ namespace Seltano.GameLogic
         }
 
         /// <summary>
-        /// Removes each hidden patient and bystander, together with its star, and each arch angel
-        /// from Game.Components, lets each release its resources, then nulls the arrays. DrawMen
+        /// Removes each hidden patient and bystander, together with its star, and each arch angel and
+        /// angel from Game.Components, lets each release its resources, then nulls the arrays. DrawMen
         /// and any other code that indexes these arrays must not run afterwards.
         /// </summary>
         public virtual void UnLoad()
@@ -443,6 +443,14 @@ namespace Seltano.GameLogic
                 arch_Angels[i].UnLoad();
             }
             arch_Angels = null; 
+            #endregion
+            #region Unload angels
+            for (int i = 0; i < Angels.Length; i++)
+            {
+                Game.Components.Remove(Angels[i]);
+                Angels[i].UnLoad();
+            }
+            Angels = null;
             #endregion
         }
         #endregion

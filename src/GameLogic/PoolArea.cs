@@ -278,6 +278,7 @@ namespace Seltano.GameLogic
 
             if (map != null)
             {
+                base.Game.Components.Remove(map);
                 map.UnLoad();
                 map = null;
             }
