@@ -213,8 +213,8 @@ namespace Seltano.GameLogic
                     effect.Parameters["world"].SetValue(worldMat);
                     effect.Parameters["light1Color"].SetValue(new Vector4(2, 2, 2, 1));
 
-                    mesh.Draw();
                 }
+                mesh.Draw();
             }
 
         }

@@ -111,9 +111,8 @@ namespace Seltano.GameBase.Shapes
                     effect.World = modelTransform;
 
 
-                    mesh.Draw();
-
                 }
+                mesh.Draw();
             }
         }
 
