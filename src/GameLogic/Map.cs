@@ -302,17 +302,20 @@ namespace Seltano.GameLogic
         }
 
         /// <summary>
-        /// Clears references only; a later DrawMap or DrawMap2 call would dereference null.
+        /// Frees the effect and buffer it made and clears references; a later DrawMap or DrawMap2
+        /// call would dereference null.
         /// </summary>
         public void UnLoad()
         {
 
+            basicEffect.Dispose();
             basicEffect = null;
 
             myEffect = null;
 
             texture = null;
 
+            mapVertexBuffer.Dispose();
             mapVertexBuffer = null;
 
             mapVertexDeclaration = null;
