@@ -155,6 +155,10 @@ namespace Seltano.GameLogic
                     {
                         num--;
                     }
+                else
+                {
+                    num--;
+                }
 
 
             }
@@ -217,7 +221,7 @@ namespace Seltano.GameLogic
 
         private static int RandomGridNumber()
         {
-            int value = (int)(random.NextDouble() * 99d);
+            int value = (int)(random.NextDouble() * 100d);
 
 
 
@@ -452,7 +456,7 @@ namespace Seltano.GameLogic
                 }
 
                 //active input for left
-                if ((GameWorld.PoolWater.CameraAngle <= 140f && GameWorld.PoolWater.CameraAngle >= 40f) || (GameWorld.PoolWater.CameraAngle <= -220f && GameWorld.PoolWater.CameraAngle >= -320f))
+                if ((GameWorld.PoolWater.CameraAngle < 130f && GameWorld.PoolWater.CameraAngle > 50f) || (GameWorld.PoolWater.CameraAngle < -230f && GameWorld.PoolWater.CameraAngle > -310f))
                 {
                     if (Inputs.ActionRight)
                     {
@@ -497,7 +501,7 @@ namespace Seltano.GameLogic
                 }
 
                 //active input for right
-                if ((GameWorld.PoolWater.CameraAngle >= -140f && GameWorld.PoolWater.CameraAngle <= -40f) || (GameWorld.PoolWater.CameraAngle >= 220f && GameWorld.PoolWater.CameraAngle <= 320f))
+                if ((GameWorld.PoolWater.CameraAngle > -130f && GameWorld.PoolWater.CameraAngle < -50f) || (GameWorld.PoolWater.CameraAngle > 230f && GameWorld.PoolWater.CameraAngle < 310f))
                 {
                     if (Inputs.ActionLeft)
                     {
@@ -636,7 +640,7 @@ namespace Seltano.GameLogic
                 }
 
                 //active input for left
-                if ((GameWorld.PoolWater4.CameraAngle <= 140f && GameWorld.PoolWater4.CameraAngle >= 40f) || (GameWorld.PoolWater4.CameraAngle <= -220f && GameWorld.PoolWater4.CameraAngle >= -320f))
+                if ((GameWorld.PoolWater4.CameraAngle < 130f && GameWorld.PoolWater4.CameraAngle > 50f) || (GameWorld.PoolWater4.CameraAngle < -230f && GameWorld.PoolWater4.CameraAngle > -310f))
                 {
                     if (Inputs.ActionRight)
                     {
@@ -681,7 +685,7 @@ namespace Seltano.GameLogic
                 }
 
                 //active input for right
-                if ((GameWorld.PoolWater4.CameraAngle >= -140f && GameWorld.PoolWater4.CameraAngle <= -40f) || (GameWorld.PoolWater4.CameraAngle >= 220f && GameWorld.PoolWater4.CameraAngle <= 320f))
+                if ((GameWorld.PoolWater4.CameraAngle > -130f && GameWorld.PoolWater4.CameraAngle < -50f) || (GameWorld.PoolWater4.CameraAngle > 230f && GameWorld.PoolWater4.CameraAngle < 310f))
                 {
                     if (Inputs.ActionLeft)
                     {
