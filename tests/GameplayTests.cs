@@ -92,6 +92,7 @@ namespace Seltano.Tests
                 Press(Buttons.A),
                 Until(s => !Pool(s).IsSuccessHit && Level(s).PlayerScore == 35 &&
                     Level(s).man.Any(m => m.isVisible && m.CurrentAnimation == Man2.PlayerAnimations.Disappointed01)),
+                Until(s => Level(s).GamePlayDuration < 85), // the untimed level counts its seconds too
             }).ToArray();
         }
 
@@ -154,6 +155,7 @@ namespace Seltano.Tests
                 Stick(0, 1), Stick(0, 1), Press(Buttons.A), // Quit Game
                 Until<MessageBoxScreen>(), Press(Buttons.A),
                 Until<MainMenuScreen>(), Wait(60), Until<MainMenuScreen>(),
+                Do(s => Assert.DoesNotContain(s.Game.Components, c => c is Angel || c is Map)), // the game's are all gone
             }).ToArray();
         }
 

@@ -213,8 +213,8 @@ namespace Seltano.GameLogic
                     effect.Parameters["world"].SetValue(worldMat);
                     effect.Parameters["light1Color"].SetValue(new Vector4(2, 2, 2, 1));
 
-                    mesh.Draw();
                 }
+                mesh.Draw();
             }
 
         }
@@ -302,17 +302,20 @@ namespace Seltano.GameLogic
         }
 
         /// <summary>
-        /// Clears references only; a later DrawMap or DrawMap2 call would dereference null.
+        /// Frees the effect and buffer it made and clears references; a later DrawMap or DrawMap2
+        /// call would dereference null.
         /// </summary>
         public void UnLoad()
         {
 
+            basicEffect.Dispose();
             basicEffect = null;
 
             myEffect = null;
 
             texture = null;
 
+            mapVertexBuffer.Dispose();
             mapVertexBuffer = null;
 
             mapVertexDeclaration = null;
