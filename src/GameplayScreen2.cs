@@ -112,11 +112,8 @@ namespace Seltano
             camera = ScreenManager.Game.Services.GetService(typeof(FixedCamera)) as FixedCamera;
 
             // The parameterless constructor names no level: the untimed one is played.
-
             if (level == null)
-
                 level = new Level1(ScreenManager.Game);
-
             ScreenManager.Game.Components.Add(level);
             ((GameComponent)level).UpdateOrder = 2;
 
