@@ -28,7 +28,7 @@ namespace Seltano.GameLogic
 
         Matrix IconPosition = Matrix.Identity;
         int gridCount = 93;
-        int gridCountRow = 9, gridCountCol = 3;
+        int selectedRow = 9, selectedCol = 3;
 
         private Map map;
 
@@ -55,7 +55,7 @@ namespace Seltano.GameLogic
         public int TotalAngels = 0;
         public int TotalArchAngels = 0;
 
-        private float SelectioIconBlinkDelay = 2.0f;
+        private float SelectionIconBlinkDelay = 2.0f;
 
         InputState Inputs = new InputState();
 
@@ -124,7 +124,7 @@ namespace Seltano.GameLogic
             }
 
 
-            for (int num = 0; num < 2; num++)
+            for (int placed = 0; placed < 2; placed++)
             {
                 int index = PoolArea.RandomGridNumber();
 
@@ -143,28 +143,28 @@ namespace Seltano.GameLogic
                             }
                             else
                             {
-                                num--;
+                                placed--;
                             }
                         }
                         else
                         {
-                            num--;
+                            placed--;
                         }
                     }
                     else
                     {
-                        num--;
+                        placed--;
                     }
                 else
                 {
-                    num--;
+                    placed--;
                 }
 
 
             }
 
 
-            for (int num = 0; num < 1; num++)
+            for (int placed = 0; placed < 1; placed++)
             {
                 int index = PoolArea.RandomGridNumber();
 
@@ -181,22 +181,22 @@ namespace Seltano.GameLogic
                         }
                         else
                         {
-                            num--;
+                            placed--;
                         }
                     else
                     {
-                        num--;
+                        placed--;
                     }
                 }
                 else
                 {
-                    num--;
+                    placed--;
                 }
 
 
             }
 
-            for (int num = 0; num < 21; num++)
+            for (int placed = 0; placed < 21; placed++)
             {
                 int index = PoolArea.RandomGridNumber();
 
@@ -207,7 +207,7 @@ namespace Seltano.GameLogic
                 }
                 else
                 {
-                    num--;
+                    placed--;
                 }
             }
 
@@ -291,18 +291,18 @@ namespace Seltano.GameLogic
         //grid postion is the center of the cell
         public Vector3 GetHighLightPosition()
         {
-            return grids[RowCols[gridCountRow, gridCountCol]].Center;
+            return grids[RowCols[selectedRow, selectedCol]].Center;
         }
 
         public Grid GetCurrentGrid()
         {
-            return grids[RowCols[gridCountRow, gridCountCol]];
+            return grids[RowCols[selectedRow, selectedCol]];
         }
 
         public bool CanPlace()
         {
             isPlayerNavigating = true;
-            if (grids[RowCols[gridCountRow, gridCountCol]].Grid_Status == Grid.GridStatus.None) { PlayInvalidSelectSound = false; return true; }
+            if (grids[RowCols[selectedRow, selectedCol]].Grid_Status == Grid.GridStatus.None) { PlayInvalidSelectSound = false; return true; }
             else
             {
                 PlayInvalidSelectSound = true;
@@ -313,39 +313,39 @@ namespace Seltano.GameLogic
 
         public void DecideHit()
         {
-            switch (grids[RowCols[gridCountRow, gridCountCol]].Grid_Occupant)
+            switch (grids[RowCols[selectedRow, selectedCol]].Grid_Occupant)
             {
                 case Grid.HiddenOccupant.None:
-                    grids[RowCols[gridCountRow, gridCountCol]].Grid_Status = Grid.GridStatus.FailedHit;
-                    grids[RowCols[gridCountRow, gridCountCol]].GridhighLightType = Grid.TypeOfHighLight.FailedHit_HighLight;
+                    grids[RowCols[selectedRow, selectedCol]].Grid_Status = Grid.GridStatus.FailedHit;
+                    grids[RowCols[selectedRow, selectedCol]].GridhighLightType = Grid.TypeOfHighLight.FailedHit_HighLight;
 
                     IsSuccessHit = false;
                     break;
 
                 case Grid.HiddenOccupant.Angel:
-                    grids[RowCols[gridCountRow, gridCountCol]].Grid_Status = Grid.GridStatus.SuccessHit;
-                    grids[RowCols[gridCountRow, gridCountCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
+                    grids[RowCols[selectedRow, selectedCol]].Grid_Status = Grid.GridStatus.SuccessHit;
+                    grids[RowCols[selectedRow, selectedCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
 
                     IsSuccessHit = true;
                     break;
 
                 case Grid.HiddenOccupant.ArchAngel_Part:
-                    grids[RowCols[gridCountRow, gridCountCol]].Grid_Status = Grid.GridStatus.SuccessHit;
-                    grids[RowCols[gridCountRow, gridCountCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
+                    grids[RowCols[selectedRow, selectedCol]].Grid_Status = Grid.GridStatus.SuccessHit;
+                    grids[RowCols[selectedRow, selectedCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
 
                     IsSuccessHit = true;
                     break;
 
                 case Grid.HiddenOccupant.ArchAngel_Main:
-                    grids[RowCols[gridCountRow, gridCountCol]].Grid_Status = Grid.GridStatus.SuccessHit;
-                    grids[RowCols[gridCountRow, gridCountCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
+                    grids[RowCols[selectedRow, selectedCol]].Grid_Status = Grid.GridStatus.SuccessHit;
+                    grids[RowCols[selectedRow, selectedCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
 
                     IsSuccessHit = true;
                     break;
 
                 default:
-                    grids[RowCols[gridCountRow, gridCountCol]].Grid_Status = Grid.GridStatus.SuccessHit;
-                    grids[RowCols[gridCountRow, gridCountCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
+                    grids[RowCols[selectedRow, selectedCol]].Grid_Status = Grid.GridStatus.SuccessHit;
+                    grids[RowCols[selectedRow, selectedCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
 
                     IsSuccessHit = true;
                     break;
@@ -359,7 +359,7 @@ namespace Seltano.GameLogic
             float dt = (float)gameTime.ElapsedGameTime.TotalSeconds;
             Inputs.Update();
 
-            if (SelectioIconBlinkDelay > 0.0f) SelectioIconBlinkDelay -= dt;
+            if (SelectionIconBlinkDelay > 0.0f) SelectionIconBlinkDelay -= dt;
             #region input for navigatin around grids (transform camera align input to actual world input)
 
             if (poolType != SeltanoPoolType.Seltano04)
@@ -370,8 +370,8 @@ namespace Seltano.GameLogic
                     //active input for up
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -380,8 +380,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -390,8 +390,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -400,8 +400,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -415,8 +415,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -425,8 +425,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -435,8 +435,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -445,8 +445,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -460,8 +460,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -470,8 +470,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -480,8 +480,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -490,8 +490,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -505,8 +505,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -515,8 +515,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -525,8 +525,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -535,8 +535,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -554,8 +554,8 @@ namespace Seltano.GameLogic
                     //active input for up
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -564,8 +564,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -574,8 +574,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -584,8 +584,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -599,8 +599,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -609,8 +609,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -619,8 +619,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -629,8 +629,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -644,8 +644,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -654,8 +654,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -664,8 +664,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -674,8 +674,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -689,8 +689,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -699,8 +699,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -709,8 +709,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -719,8 +719,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -741,7 +741,7 @@ namespace Seltano.GameLogic
                 isPlayerNavigating = false;
                 for (int i = 0; i < grids.Length; i++)
                 {
-                    if (grids[i].Index == RowCols[gridCountRow, gridCountCol])
+                    if (grids[i].Index == RowCols[selectedRow, selectedCol])
                     {
                         grids[prevSelectedGridIndex].GridhighLightType = grids[i].GridhighLightType;
                         if (grids[i].GridhighLightType == Grid.TypeOfHighLight.FailedHit)
@@ -815,15 +815,15 @@ namespace Seltano.GameLogic
             return highLight;
         }
 
-        private bool CheckRowColBounds(int count)
+        private bool CheckRowColBounds(int index)
         {
-            if (count < 0)
+            if (index < 0)
             {
                 PlayInvalidSelectSound = true;
                 return false;
             }
 
-            if (count > 9)
+            if (index > 9)
             {
                 PlayInvalidSelectSound = true;
                 return false;
@@ -836,13 +836,13 @@ namespace Seltano.GameLogic
         {
             if (isVisible)
             {
-                if (SelectioIconBlinkDelay > 0.5f)
+                if (SelectionIconBlinkDelay > 0.5f)
                 {
                     DrawIcon(view, proj);
                 }
-                else if (SelectioIconBlinkDelay <= 0.0f)
+                else if (SelectionIconBlinkDelay <= 0.0f)
                 {
-                    SelectioIconBlinkDelay = 1.0f;
+                    SelectionIconBlinkDelay = 1.0f;
                 }
 
                 Matrix mapMatrix = Matrix.Identity;
