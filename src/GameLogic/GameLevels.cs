@@ -669,34 +669,34 @@ namespace Seltano.GameLogic
         /// <summary>
         /// This function compuates and award the player accordingly
         /// </summary>
-        private void ComputePlayerScore(Man2 currentManType, Grid.HiddenOccupant currentGridOccupant)
+        private void ComputePlayerScore(Man2 patient, Grid.HiddenOccupant currentGridOccupant)
         {
             // Maps the revealed occupant to a multiplier: None 0, Angel 1, ArchAngel_Part 2,
             // ArchAngel_Main 3; any other value scores 0.
-            int EvalType = 0;
+            int multiplier = 0;
             switch (currentGridOccupant) // Try to determine the score multiplier
             {
                 case Grid.HiddenOccupant.None:
-                    EvalType = 0;
+                    multiplier = 0;
                     break;
                 case Grid.HiddenOccupant.Angel:
-                    EvalType = 1;
+                    multiplier = 1;
                     break;
                 case Grid.HiddenOccupant.ArchAngel_Part:
-                    EvalType = 2;
+                    multiplier = 2;
                     break;
                 case Grid.HiddenOccupant.ArchAngel_Main:
-                    EvalType = 3;
+                    multiplier = 3;
                     break;
                 default:
-                    EvalType = 0;
+                    multiplier = 0;
                     break;
             }
 
             // The patient's PointsAwardable times the multiplier, so a patient worth 50 on an
             // ArchAngel_Main tile gives 150 and any patient on an empty tile gives 0; AwardedScore
             // holds just this hit while PlayerScore keeps the total.
-            AwardedScore = currentManType.PointsAwardable * EvalType;
+            AwardedScore = patient.PointsAwardable * multiplier;
             PlayerScore += AwardedScore;
         }
         /// <summary>
