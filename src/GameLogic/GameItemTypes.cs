@@ -1,6 +1,6 @@
 /*
- * Declares the pool, angel and man type enums. Each numbers from 0, so Seltano02 is the 0 that
- * NewSeltano4 checks for.
+ * Declares the pool, angel and man type enums. Each numbers from 0, and its values index the
+ * ItemTypes file-name tables.
  */
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

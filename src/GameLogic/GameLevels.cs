@@ -65,7 +65,7 @@ namespace Seltano.GameLogic
         /// <summary>
         /// Counts down while isDelaying is set and goes back to playDelay once it reaches zero.
         /// </summary>
-        internal float playDelayCount = 2; // A delay thread use to prevent instant selection of patients
+        internal float playDelayCount = playDelay; // A delay thread use to prevent instant selection of patients
         /// <summary>
         /// Seconds left before the level is forced to end when all patients are used but the last
         /// revealed angel has not yet become finally visible.

@@ -297,7 +297,7 @@ namespace Seltano.GameLogic
             // Four strip indices over four vertices yield 4 - 2 = 2 triangles.
             Game.GraphicsDevice.DrawUserIndexedPrimitives(
                 PrimitiveType.TriangleStrip,
-                pointList, 0, 4,
+                pointList, 0, points,
                 triangleStripIndices, 0, 2);
         }
 

@@ -72,9 +72,9 @@ namespace Seltano.GameBase.GameWorld
             buildingLocation = new GameItem();
             buildingLocation.Position = new Vector3(0, 0, 0);
             poolTypes = poolType;
-            // Value 0 is the first pool type, and only then does tent hold an object; DrawBuilding
-            // repeats this test before using it.
-            if ((int)poolTypes == 0)
+            // Only the first pool type, Seltano02, gets an object in tent; DrawBuilding repeats
+            // this test before using it.
+            if (poolTypes == SeltanoPoolType.Seltano02)
             {
                 tent = new Tents(game);
                 Game.Components.Add(tent);
@@ -137,7 +137,7 @@ namespace Seltano.GameBase.GameWorld
                 mesh.Draw();
             }
 
-            if ((int)poolTypes == 0)
+            if (poolTypes == SeltanoPoolType.Seltano02)
             {
 
                 tent.Draw2(view,proj);
