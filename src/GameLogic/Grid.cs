@@ -134,9 +134,7 @@ namespace Seltano.GameLogic
 
         private Vector3 GetCenterPoint()
         {
-            Vector3 center_Point = new Vector3(x_Coordinate, 2 - 4f, z_Coordinate);
-
-            return center_Point;
+            return new Vector3(x_Coordinate, 2 - 4f, z_Coordinate);
         }
 
         public enum GridStatus

@@ -212,7 +212,6 @@ namespace Seltano.GameLogic
         {
             if (canMove)
             {
-                var totalSeconds = time.ElapsedGameTime.TotalSeconds;
                 velocity = LinearVelocity;
                 LinearVelocity = velocity;
 

@@ -177,10 +177,6 @@ namespace Seltano.GameLogic
         /// <param name="gameTime"></param>
         public override void Update(GameTime gameTime)
         {
-            float elapsedTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
-
-
         }
 
         public void DrawMap(Matrix view, Matrix proj)

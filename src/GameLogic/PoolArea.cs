@@ -221,11 +221,7 @@ namespace Seltano.GameLogic
 
         private static int RandomGridNumber()
         {
-            int value = (int)(random.NextDouble() * 100d);
-
-
-
-            return value;
+            return (int)(random.NextDouble() * 100d);
         }
 
 
