@@ -45,17 +45,17 @@ namespace Seltano.GameLogic
 
         #region Initialization
 
-        public Angel(Game game, AngelType Angel)
+        public Angel(Game game, AngelType angelType)
             : base(game)
         {
-            angel = Angel;
+            angel = angelType;
             Enabled = false;
         }
 
-        public Angel(Game game, AngelType Angel, int pointsMultiplication)
+        public Angel(Game game, AngelType angelType, int pointsMultiplication)
             : base(game)
         {
-            angel = Angel;
+            angel = angelType;
             Enabled = false;
             PointsMultiplicationFactor = pointsMultiplication;
         }

@@ -117,7 +117,7 @@ namespace Seltano.GameLogic
             star = new DisappointmentStar(this.Game);
             // The star gets this character as its owner and is registered in the game's component
             // list.
-            star.manOwner2 = this;
+            star.manOwner = this;
             this.Game.Components.Add(star);
             base.LoadContent();
         }

@@ -80,20 +80,20 @@ namespace Seltano.GameBase.GameWorld
             transform = new Matrix[testPool.Bones.Count];
             testPool.CopyAbsoluteBoneTransformsTo(transform);
 
-            Matrix rot;
+            Matrix world;
 
             // Draw the model.
             foreach (ModelMesh mesh in testPool.Meshes)
             {
-                rot = transform[mesh.ParentBone.Index] * rotation;
+                world = transform[mesh.ParentBone.Index] * rotation;
 
                 foreach (Effect effect in mesh.Effects)
                 {
-                    effect.Parameters["wvp"].SetValue(rot * view * proj);
-                    effect.Parameters["worldI"].SetValue(Matrix.Invert(rot));
-                    effect.Parameters["worldIT"].SetValue(Matrix.Transpose(Matrix.Invert(rot)));
+                    effect.Parameters["wvp"].SetValue(world * view * proj);
+                    effect.Parameters["worldI"].SetValue(Matrix.Invert(world));
+                    effect.Parameters["worldIT"].SetValue(Matrix.Transpose(Matrix.Invert(world)));
                     effect.Parameters["viewInv"].SetValue(Matrix.Invert(view));
-                    effect.Parameters["world"].SetValue(rot);
+                    effect.Parameters["world"].SetValue(world);
                     effect.Parameters["Culling"].SetValue(1);
                     effect.Parameters["light1Pos"].SetValue(new Vector3(1, 50, 2));
                     effect.Parameters["light1Color"].SetValue(new Vector4(1, 1, 1, 1) * 2);

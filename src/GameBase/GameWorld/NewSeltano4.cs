@@ -108,7 +108,7 @@ namespace Seltano.GameBase.GameWorld
         {
             // Row vectors apply the scale before the turn: a bone-space point at (100,0,0) shrinks
             // to (1,0,0), then the 90 degree Y rotation moves it to (0,0,-1).
-            Matrix poolp = Matrix.CreateScale(0.01f, 0.01f, 0.01f) * Matrix.CreateRotationY(MathHelper.ToRadians(90));
+            Matrix normalScale = Matrix.CreateScale(0.01f, 0.01f, 0.01f) * Matrix.CreateRotationY(MathHelper.ToRadians(90));
            
             
             transform = new Matrix[testPool.Bones.Count];
@@ -117,7 +117,7 @@ namespace Seltano.GameBase.GameWorld
 
             foreach (ModelMesh mesh in testPool.Meshes)
             {
-                worldPool = transform[mesh.ParentBone.Index] * poolp;
+                worldPool = transform[mesh.ParentBone.Index] * normalScale;
                 // The model's own effects are reused, so each parameter is set again for every
                 // mesh before that mesh draws. The shader must declare every name used here, and
                 // worldIT, the inverse transpose, keeps normals correct under the scale.

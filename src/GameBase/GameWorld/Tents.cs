@@ -87,7 +87,7 @@ namespace Seltano.GameBase.GameWorld
         public void Draw2(Matrix view, Matrix proj)
         {
             // Extract the transformation of the tent
-            Matrix specOrigin = Matrix.CreateScale(0.01f) * Matrix.CreateRotationY(MathHelper.ToRadians(90.0f));
+            Matrix normalScale = Matrix.CreateScale(0.01f) * Matrix.CreateRotationY(MathHelper.ToRadians(90.0f));
             // Rebuilds the bone transforms on each call, replacing the array that Draw uses.
             transforms = new Matrix[tent.Bones.Count];
             tent.CopyAbsoluteBoneTransformsTo(transforms);
@@ -100,7 +100,7 @@ namespace Seltano.GameBase.GameWorld
             {
                 // Shrinks the mesh to 1 percent and turns it 90 degrees about Y, with no
                 // translation.
-                transform = transforms[mesh.ParentBone.Index] * specOrigin;
+                transform = transforms[mesh.ParentBone.Index] * normalScale;
                 #region Shader Effects
                 foreach (Effect e in mesh.Effects)
                 {

@@ -2,7 +2,7 @@
  * Draws a tiny spinning star model twice above a Man2 owner, as a game component that is updated
  * each frame but drawn only when its Draw method is called directly. The constructor loads the
  * model and fetches the FixedCamera from the game services. Update advances the rotation angles
- * and recomputes the target point from the owner's World matrix, so manOwner2 must be set before
+ * and recomputes the target point from the owner's World matrix, so manOwner must be set before
  * the first Update. UnLoad and Dispose drop the model, camera and owner references.
  */
 using System;
@@ -18,7 +18,7 @@ namespace Seltano.GameBase.Shapes
         /// <summary>
         /// Owner whose World matrix places the star; it is public so the creator can assign it.
         /// </summary>
-        public Seltano.GameLogic.Man2 manOwner2;
+        public Seltano.GameLogic.Man2 manOwner;
 
         Model starModel;
         Matrix[] transform;
@@ -54,14 +54,14 @@ namespace Seltano.GameBase.Shapes
         {
             starModel = null;
             Camera = null;
-            manOwner2 = null;
+            manOwner = null;
         }
 
         protected override void Dispose(bool disposing)
         {
             starModel = null;
             Camera = null;
-            manOwner2 = null;
+            manOwner = null;
             base.Dispose(disposing);
         }
 
@@ -87,7 +87,7 @@ namespace Seltano.GameBase.Shapes
             // The point (0, 8, 0) and the owner's World matrix go to the conversion helper, and
             // the result is where both stars are drawn.
             targetLocation = HelperClasses.ExtraFunctions.ConvertFromObjectSpaceToWorldSpace(new Vector3(0, 8, 0),
-                                                                                      manOwner2.World);
+                                                                                      manOwner.World);
         }
 
         private void DrawStars(Matrix world)
