@@ -177,10 +177,6 @@ namespace Seltano.GameLogic
         /// <param name="gameTime"></param>
         public override void Update(GameTime gameTime)
         {
-            float elapsedTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
-
-
         }
 
         public void DrawMap(Matrix view, Matrix proj)
@@ -297,7 +293,7 @@ namespace Seltano.GameLogic
             // Four strip indices over four vertices yield 4 - 2 = 2 triangles.
             Game.GraphicsDevice.DrawUserIndexedPrimitives(
                 PrimitiveType.TriangleStrip,
-                pointList, 0, 4,
+                pointList, 0, points,
                 triangleStripIndices, 0, 2);
         }
 

@@ -28,7 +28,7 @@ namespace Seltano.GameLogic
 
         Matrix IconPosition = Matrix.Identity;
         int gridCount = 93;
-        int gridCountRow = 9, gridCountCol = 3;
+        int selectedRow = 9, selectedCol = 3;
 
         private Map map;
 
@@ -55,7 +55,7 @@ namespace Seltano.GameLogic
         public int TotalAngels = 0;
         public int TotalArchAngels = 0;
 
-        private float SelectioIconBlinkDelay = 2.0f;
+        private float SelectionIconBlinkDelay = 2.0f;
 
         InputState Inputs = new InputState();
 
@@ -124,7 +124,7 @@ namespace Seltano.GameLogic
             }
 
 
-            for (int num = 0; num < 2; num++)
+            for (int placed = 0; placed < 2; placed++)
             {
                 int index = PoolArea.RandomGridNumber();
 
@@ -143,28 +143,28 @@ namespace Seltano.GameLogic
                             }
                             else
                             {
-                                num--;
+                                placed--;
                             }
                         }
                         else
                         {
-                            num--;
+                            placed--;
                         }
                     }
                     else
                     {
-                        num--;
+                        placed--;
                     }
                 else
                 {
-                    num--;
+                    placed--;
                 }
 
 
             }
 
 
-            for (int num = 0; num < 1; num++)
+            for (int placed = 0; placed < 1; placed++)
             {
                 int index = PoolArea.RandomGridNumber();
 
@@ -181,22 +181,22 @@ namespace Seltano.GameLogic
                         }
                         else
                         {
-                            num--;
+                            placed--;
                         }
                     else
                     {
-                        num--;
+                        placed--;
                     }
                 }
                 else
                 {
-                    num--;
+                    placed--;
                 }
 
 
             }
 
-            for (int num = 0; num < 21; num++)
+            for (int placed = 0; placed < 21; placed++)
             {
                 int index = PoolArea.RandomGridNumber();
 
@@ -207,7 +207,7 @@ namespace Seltano.GameLogic
                 }
                 else
                 {
-                    num--;
+                    placed--;
                 }
             }
 
@@ -221,11 +221,7 @@ namespace Seltano.GameLogic
 
         private static int RandomGridNumber()
         {
-            int value = (int)(random.NextDouble() * 100d);
-
-
-
-            return value;
+            return (int)(random.NextDouble() * 100d);
         }
 
 
@@ -291,18 +287,18 @@ namespace Seltano.GameLogic
         //grid postion is the center of the cell
         public Vector3 GetHighLightPosition()
         {
-            return grids[RowCols[gridCountRow, gridCountCol]].Center;
+            return grids[RowCols[selectedRow, selectedCol]].Center;
         }
 
         public Grid GetCurrentGrid()
         {
-            return grids[RowCols[gridCountRow, gridCountCol]];
+            return grids[RowCols[selectedRow, selectedCol]];
         }
 
         public bool CanPlace()
         {
             isPlayerNavigating = true;
-            if (grids[RowCols[gridCountRow, gridCountCol]].Grid_Status == Grid.GridStatus.None) { PlayInvalidSelectSound = false; return true; }
+            if (grids[RowCols[selectedRow, selectedCol]].Grid_Status == Grid.GridStatus.None) { PlayInvalidSelectSound = false; return true; }
             else
             {
                 PlayInvalidSelectSound = true;
@@ -313,39 +309,39 @@ namespace Seltano.GameLogic
 
         public void DecideHit()
         {
-            switch (grids[RowCols[gridCountRow, gridCountCol]].Grid_Occupant)
+            switch (grids[RowCols[selectedRow, selectedCol]].Grid_Occupant)
             {
                 case Grid.HiddenOccupant.None:
-                    grids[RowCols[gridCountRow, gridCountCol]].Grid_Status = Grid.GridStatus.FailedHit;
-                    grids[RowCols[gridCountRow, gridCountCol]].GridhighLightType = Grid.TypeOfHighLight.FailedHit_HighLight;
+                    grids[RowCols[selectedRow, selectedCol]].Grid_Status = Grid.GridStatus.FailedHit;
+                    grids[RowCols[selectedRow, selectedCol]].GridhighLightType = Grid.TypeOfHighLight.FailedHit_HighLight;
 
                     IsSuccessHit = false;
                     break;
 
                 case Grid.HiddenOccupant.Angel:
-                    grids[RowCols[gridCountRow, gridCountCol]].Grid_Status = Grid.GridStatus.SuccessHit;
-                    grids[RowCols[gridCountRow, gridCountCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
+                    grids[RowCols[selectedRow, selectedCol]].Grid_Status = Grid.GridStatus.SuccessHit;
+                    grids[RowCols[selectedRow, selectedCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
 
                     IsSuccessHit = true;
                     break;
 
                 case Grid.HiddenOccupant.ArchAngel_Part:
-                    grids[RowCols[gridCountRow, gridCountCol]].Grid_Status = Grid.GridStatus.SuccessHit;
-                    grids[RowCols[gridCountRow, gridCountCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
+                    grids[RowCols[selectedRow, selectedCol]].Grid_Status = Grid.GridStatus.SuccessHit;
+                    grids[RowCols[selectedRow, selectedCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
 
                     IsSuccessHit = true;
                     break;
 
                 case Grid.HiddenOccupant.ArchAngel_Main:
-                    grids[RowCols[gridCountRow, gridCountCol]].Grid_Status = Grid.GridStatus.SuccessHit;
-                    grids[RowCols[gridCountRow, gridCountCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
+                    grids[RowCols[selectedRow, selectedCol]].Grid_Status = Grid.GridStatus.SuccessHit;
+                    grids[RowCols[selectedRow, selectedCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
 
                     IsSuccessHit = true;
                     break;
 
                 default:
-                    grids[RowCols[gridCountRow, gridCountCol]].Grid_Status = Grid.GridStatus.SuccessHit;
-                    grids[RowCols[gridCountRow, gridCountCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
+                    grids[RowCols[selectedRow, selectedCol]].Grid_Status = Grid.GridStatus.SuccessHit;
+                    grids[RowCols[selectedRow, selectedCol]].GridhighLightType = Grid.TypeOfHighLight.SuccessHit_HighLight;
 
                     IsSuccessHit = true;
                     break;
@@ -359,7 +355,7 @@ namespace Seltano.GameLogic
             float dt = (float)gameTime.ElapsedGameTime.TotalSeconds;
             Inputs.Update();
 
-            if (SelectioIconBlinkDelay > 0.0f) SelectioIconBlinkDelay -= dt;
+            if (SelectionIconBlinkDelay > 0.0f) SelectionIconBlinkDelay -= dt;
             #region input for navigatin around grids (transform camera align input to actual world input)
 
             if (poolType != SeltanoPoolType.Seltano04)
@@ -370,8 +366,8 @@ namespace Seltano.GameLogic
                     //active input for up
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -380,8 +376,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -390,8 +386,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -400,8 +396,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -415,8 +411,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -425,8 +421,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -435,8 +431,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -445,8 +441,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -460,8 +456,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -470,8 +466,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -480,8 +476,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -490,8 +486,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -505,8 +501,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -515,8 +511,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -525,8 +521,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -535,8 +531,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -554,8 +550,8 @@ namespace Seltano.GameLogic
                     //active input for up
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -564,8 +560,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -574,8 +570,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -584,8 +580,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -599,8 +595,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -609,8 +605,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -619,8 +615,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -629,8 +625,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -644,8 +640,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -654,8 +650,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -664,8 +660,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -674,8 +670,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -689,8 +685,8 @@ namespace Seltano.GameLogic
                 {
                     if (Inputs.ActionLeft)
                     {
-                        if (CheckRowColBounds(gridCountCol + 1))
-                            gridCountCol++;
+                        if (CheckRowColBounds(selectedCol + 1))
+                            selectedCol++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -699,8 +695,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionRight)
                     {
-                        if (CheckRowColBounds(gridCountCol - 1))
-                            gridCountCol--;
+                        if (CheckRowColBounds(selectedCol - 1))
+                            selectedCol--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -709,8 +705,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionDown)
                     {
-                        if (CheckRowColBounds(gridCountRow - 1))
-                            gridCountRow--;
+                        if (CheckRowColBounds(selectedRow - 1))
+                            selectedRow--;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -719,8 +715,8 @@ namespace Seltano.GameLogic
                     }
                     if (Inputs.ActionUp)
                     {
-                        if (CheckRowColBounds(gridCountRow + 1))
-                            gridCountRow++;
+                        if (CheckRowColBounds(selectedRow + 1))
+                            selectedRow++;
                         else
                             PlayInvalidSelectSound = true;
 
@@ -741,7 +737,7 @@ namespace Seltano.GameLogic
                 isPlayerNavigating = false;
                 for (int i = 0; i < grids.Length; i++)
                 {
-                    if (grids[i].Index == RowCols[gridCountRow, gridCountCol])
+                    if (grids[i].Index == RowCols[selectedRow, selectedCol])
                     {
                         grids[prevSelectedGridIndex].GridhighLightType = grids[i].GridhighLightType;
                         if (grids[i].GridhighLightType == Grid.TypeOfHighLight.FailedHit)
@@ -815,15 +811,15 @@ namespace Seltano.GameLogic
             return highLight;
         }
 
-        private bool CheckRowColBounds(int count)
+        private bool CheckRowColBounds(int index)
         {
-            if (count < 0)
+            if (index < 0)
             {
                 PlayInvalidSelectSound = true;
                 return false;
             }
 
-            if (count > 9)
+            if (index > 9)
             {
                 PlayInvalidSelectSound = true;
                 return false;
@@ -836,13 +832,13 @@ namespace Seltano.GameLogic
         {
             if (isVisible)
             {
-                if (SelectioIconBlinkDelay > 0.5f)
+                if (SelectionIconBlinkDelay > 0.5f)
                 {
                     DrawIcon(view, proj);
                 }
-                else if (SelectioIconBlinkDelay <= 0.0f)
+                else if (SelectionIconBlinkDelay <= 0.0f)
                 {
-                    SelectioIconBlinkDelay = 1.0f;
+                    SelectionIconBlinkDelay = 1.0f;
                 }
 
                 Matrix mapMatrix = Matrix.Identity;

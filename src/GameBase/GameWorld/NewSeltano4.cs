@@ -72,9 +72,9 @@ namespace Seltano.GameBase.GameWorld
             buildingLocation = new GameItem();
             buildingLocation.Position = new Vector3(0, 0, 0);
             poolTypes = poolType;
-            // Value 0 is the first pool type, and only then does tent hold an object; DrawBuilding
-            // repeats this test before using it.
-            if ((int)poolTypes == 0)
+            // Only the first pool type, Seltano02, gets an object in tent; DrawBuilding repeats
+            // this test before using it.
+            if (poolTypes == SeltanoPoolType.Seltano02)
             {
                 tent = new Tents(game);
                 Game.Components.Add(tent);
@@ -108,7 +108,7 @@ namespace Seltano.GameBase.GameWorld
         {
             // Row vectors apply the scale before the turn: a bone-space point at (100,0,0) shrinks
             // to (1,0,0), then the 90 degree Y rotation moves it to (0,0,-1).
-            Matrix poolp = Matrix.CreateScale(0.01f, 0.01f, 0.01f) * Matrix.CreateRotationY(MathHelper.ToRadians(90));
+            Matrix normalScale = Matrix.CreateScale(0.01f, 0.01f, 0.01f) * Matrix.CreateRotationY(MathHelper.ToRadians(90));
            
             
             transform = new Matrix[testPool.Bones.Count];
@@ -117,7 +117,7 @@ namespace Seltano.GameBase.GameWorld
 
             foreach (ModelMesh mesh in testPool.Meshes)
             {
-                worldPool = transform[mesh.ParentBone.Index] * poolp;
+                worldPool = transform[mesh.ParentBone.Index] * normalScale;
                 // The model's own effects are reused, so each parameter is set again for every
                 // mesh before that mesh draws. The shader must declare every name used here, and
                 // worldIT, the inverse transpose, keeps normals correct under the scale.
@@ -137,7 +137,7 @@ namespace Seltano.GameBase.GameWorld
                 mesh.Draw();
             }
 
-            if ((int)poolTypes == 0)
+            if (poolTypes == SeltanoPoolType.Seltano02)
             {
 
                 tent.Draw2(view,proj);
