@@ -110,7 +110,7 @@ namespace Seltano
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             Color tintColour = Color.White * (TransitionAlpha / 255f);
 
-            Rectangle rect = new Rectangle((int)0, (int)0, viewport.Width, viewport.Height);
+            Rectangle rect = new Rectangle(0, 0, viewport.Width, viewport.Height);
             ScreenManager.SpriteBatch.Begin();
             ScreenManager.SpriteBatch.Draw(BackGroundTexture, rect, tintColour);
             ScreenManager.SpriteBatch.End();

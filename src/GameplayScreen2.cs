@@ -115,11 +115,11 @@ namespace Seltano
             if (level == null)
                 level = new Level1(ScreenManager.Game);
             ScreenManager.Game.Components.Add(level);
-            ((GameComponent)level).UpdateOrder = 2;
+            level.UpdateOrder = 2;
 
             bloom = new BloomComponent(ScreenManager.Game);
             ScreenManager.Game.Components.Add(bloom);
-            ((GameComponent)bloom).UpdateOrder = 3;
+            bloom.UpdateOrder = 3;
             bloomSettingsIndex = 2;
             bloom.Settings = BloomSettings.PresetSettings[bloomSettingsIndex];
             bloom.Visible = false;

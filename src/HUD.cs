@@ -370,8 +370,8 @@ namespace Seltano
             // 5, which is 25 pixels.
             int patHeight = (int)(this.Patient_Icons[0].Height / 4.5f);
 
-            int patX = (int)(safeArea.X + safeArea.Width - (patWidth) * 11);
-            int patY = (int)(0);
+            int patX = safeArea.X + safeArea.Width - (patWidth) * 11;
+            int patY = 0;
 
 
             if (!IsGameOver)
