@@ -72,9 +72,7 @@ namespace Seltano
 
             Color color = Color.White * (TransitionAlpha / 255f);
 
-            Viewport v = ScreenManager.GraphicsDevice.Viewport;
-
-            Rectangle rect = new Rectangle(0, 0, v.Width, v.Height);
+            Rectangle rect = new Rectangle(0, 0, viewport.Width, viewport.Height);
             
             spriteBatch.Begin();
             spriteBatch.Draw(this.ScreenManager.ControllerTexture, rect, color);

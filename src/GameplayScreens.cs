@@ -1244,9 +1244,7 @@ namespace Seltano
     
             bloom.Draw(gameTime);
 
-            BlendState pSpriteBlendMode = BlendState.AlphaBlend;
-            SpriteSortMode pSpriteSortMode = SpriteSortMode.Immediate;
-            spriteBatch.Begin(pSpriteSortMode, pSpriteBlendMode);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             
             Rectangle Hud = ExtraFunctions.SimulateSafeArea(ScreenManager.Game.GraphicsDevice.Viewport.TitleSafeArea);
             hud.DrawHUD(spriteBatch, Hud, gameTime);

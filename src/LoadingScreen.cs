@@ -111,9 +111,7 @@ namespace Seltano
             // Grows with elapsed seconds and wraps at 2π, so 6.5 becomes about 0.217.
             rotorAngle += elapsedTime;
 
-            float circle = MathHelper.TwoPi;
-
-            rotorAngle %= circle;
+            rotorAngle %= MathHelper.TwoPi;
 
 
 
