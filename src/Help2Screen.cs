@@ -113,18 +113,18 @@ namespace Seltano
 
 
             Vector2 moveleft = new Vector2(0, 0);
-            float f = (float)Math.Pow(TransitionPosition, 2);
+            float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
             Vector2 position = new Vector2(0, 0);
 
             if (ScreenState == ScreenState.TransitionOn)
             {
-                moveleft.X = moveleft.X - f * 256;
-                position.X = position.X - f * 256;
+                moveleft.X = moveleft.X - transitionOffset * 256;
+                position.X = position.X - transitionOffset * 256;
             }
             else
             {
-                moveleft.X = moveleft.X + f * 512;
-                position.X = position.X + f * 512;
+                moveleft.X = moveleft.X + transitionOffset * 512;
+                position.X = position.X + transitionOffset * 512;
             }  
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;

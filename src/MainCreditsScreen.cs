@@ -149,17 +149,17 @@ namespace Seltano
         public override void Draw(GameTime gameTime)
         {
             Vector2 offset = new Vector2(0.0f, 0.0f);
-            float pow = (float)Math.Pow(TransitionPosition, 2);
+            float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
             Vector2 pos = new Vector2(0.0f, 0.0f);
             if (ScreenState == ScreenState.TransitionOn)
             {
-                offset.X -= pow * 256.0f;
-                pos.X -= pow * 256.0f;
+                offset.X -= transitionOffset * 256.0f;
+                pos.X -= transitionOffset * 256.0f;
             }
             else
             {
-                offset.X += pow * 512.0f;
-                pos.X += pow * 512.0f;
+                offset.X += transitionOffset * 512.0f;
+                pos.X += transitionOffset * 512.0f;
             }
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             Color color = Color.White * (TransitionAlpha / 255f);
