@@ -335,7 +335,7 @@ namespace Seltano
             Rectangle safeArea = ExtraFunctions.SimulateSafeArea(ScreenManager.Game.GraphicsDevice.Viewport.TitleSafeArea);
             hud.DrawHUD(spriteBatch, safeArea, gameTime);
 
-            string strSample = poolArea.TotalAngels.ToString();
+            string message = poolArea.TotalAngels.ToString();
             if (level.GameStatusMessage != "")
             {
                 if (level.GamePlayDuration <= 0)
@@ -352,24 +352,24 @@ namespace Seltano
                 }
             }
 
-            strSample = "Pool of Seltano";
+            message = "Pool of Seltano";
 
             Viewport viewport = ScreenManager.Game.GraphicsDevice.Viewport;
-            Vector2 fontSize = seltanoHeaderFont.MeasureString(strSample);
+            Vector2 fontSize = seltanoHeaderFont.MeasureString(message);
             Vector2 fontOrigin = fontSize;
             fontOrigin.X = fontOrigin.X / 2;
             fontOrigin.Y = 0;
-            spriteBatch.DrawString(seltanoHeaderFont, strSample, new Vector2(viewport.Width / 2, safeArea.Y + 7f), Color.Black, 0, fontOrigin, .75f, 0, 0);
-            spriteBatch.DrawString(seltanoHeaderFont, strSample, new Vector2(viewport.Width / 2, safeArea.Y + 5f), Color.LightYellow, 0, fontOrigin, .75f, 0, 0);
+            spriteBatch.DrawString(seltanoHeaderFont, message, new Vector2(viewport.Width / 2, safeArea.Y + 7f), Color.Black, 0, fontOrigin, .75f, 0, 0);
+            spriteBatch.DrawString(seltanoHeaderFont, message, new Vector2(viewport.Width / 2, safeArea.Y + 5f), Color.LightYellow, 0, fontOrigin, .75f, 0, 0);
 
 
-            strSample = "Azubi's";
-            fontSize = seltanoHeaderFont.MeasureString(strSample);
+            message = "Azubi's";
+            fontSize = seltanoHeaderFont.MeasureString(message);
             fontOrigin = fontSize;
             fontOrigin.X = fontOrigin.X / 2;
             fontOrigin.Y = 0;
-            spriteBatch.DrawString(seltanoHeaderFont, strSample, new Vector2(viewport.Width / 2, safeArea.Y - 3f), Color.Black, 0, fontOrigin, .45f, 0, 0);
-            spriteBatch.DrawString(seltanoHeaderFont, strSample, new Vector2(viewport.Width / 2, safeArea.Y - 5f), Color.LightYellow, 0, fontOrigin, .45f, 0, 0);
+            spriteBatch.DrawString(seltanoHeaderFont, message, new Vector2(viewport.Width / 2, safeArea.Y - 3f), Color.Black, 0, fontOrigin, .45f, 0, 0);
+            spriteBatch.DrawString(seltanoHeaderFont, message, new Vector2(viewport.Width / 2, safeArea.Y - 5f), Color.LightYellow, 0, fontOrigin, .45f, 0, 0);
 
             spriteBatch.End();
 

@@ -1246,13 +1246,13 @@ namespace Seltano
 
             spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             
-            Rectangle Hud = ExtraFunctions.SimulateSafeArea(ScreenManager.Game.GraphicsDevice.Viewport.TitleSafeArea);
-            hud.DrawHUD(spriteBatch, Hud, gameTime);
+            Rectangle safeArea = ExtraFunctions.SimulateSafeArea(ScreenManager.Game.GraphicsDevice.Viewport.TitleSafeArea);
+            hud.DrawHUD(spriteBatch, safeArea, gameTime);
 
             if (level.GameStatusMessage != "")
             {
-                spriteBatch.DrawString(generalFont, level.GameStatusMessage, new Vector2(Hud.X + 4, Hud.Y + 74), Color.Black, Alignment.Left);
-                spriteBatch.DrawString(generalFont, level.GameStatusMessage, new Vector2(Hud.X, Hud.Y + 70), Color.Yellow, Alignment.Left);
+                spriteBatch.DrawString(generalFont, level.GameStatusMessage, new Vector2(safeArea.X + 4, safeArea.Y + 74), Color.Black, Alignment.Left);
+                spriteBatch.DrawString(generalFont, level.GameStatusMessage, new Vector2(safeArea.X, safeArea.Y + 70), Color.Yellow, Alignment.Left);
             }
 
             string tmp = poolArea.TotalAngels.ToString();
@@ -1265,7 +1265,7 @@ namespace Seltano
             Vector2 anchor = size;
             anchor.X /= 2;
             anchor.Y = 0;
-            float base_line = Hud.Y + 7;
+            float base_line = safeArea.Y + 7;
             spriteBatch.DrawString(seltanoHeaderFont, title, new Vector2(
                 viewport.Width / 2,
                 base_line),
@@ -1280,7 +1280,7 @@ namespace Seltano
             anchor = size;
             anchor.X /= 2;
             anchor.Y = 0;
-            base_line = Hud.Y - 3;
+            base_line = safeArea.Y - 3;
             spriteBatch.DrawString(seltanoHeaderFont, title, new Vector2(
                 viewport.Width / 2,
                 base_line),

@@ -266,19 +266,19 @@ namespace Seltano
 
             // The scroll texture's top-left corner sits 90 px left of and 40 px above the safe
             // area.
-            Vector2 Menu = new Vector2(safe.X - 90, safe.Y - 40);
+            Vector2 scrollPosition = new Vector2(safe.X - 90, safe.Y - 40);
 
             // Squaring eases the slide. At position 0.5 the offset is 0.25, which moves the
             // content 64 px left while fading on or 128 px right while fading off.
             if (ScreenState == ScreenState.TransitionOn)
             {
                 position.X -= transitionOffset * 256;
-                Menu.X -= transitionOffset * 256;
+                scrollPosition.X -= transitionOffset * 256;
             }
             else
             {
                 position.X += transitionOffset * 512;
-                Menu.X += transitionOffset * 512;
+                scrollPosition.X += transitionOffset * 512;
             }
     
             Vector2 PromptPosition;
@@ -296,7 +296,7 @@ namespace Seltano
             // entries.
             if (menuTitle != "")
             {
-                Rectangle menuAreaProjection = new Rectangle((int)Menu.X, (int)Menu.Y, 590, 560);
+                Rectangle menuAreaProjection = new Rectangle((int)scrollPosition.X, (int)scrollPosition.Y, 590, 560);
 
                 ScreenManager.SpriteBatch.Draw(ScreenManager.ScrollTexture, menuAreaProjection,
                    Color.White * (TransitionAlpha / 255f));

@@ -108,11 +108,11 @@ namespace Seltano
             
             Color color = Color.White * (TransitionAlpha / 255f);
 
-            Rectangle security = new Rectangle(0, 0, viewport.Width, viewport.Height);
+            Rectangle fullscreen = new Rectangle(0, 0, viewport.Width, viewport.Height);
 
             ScreenManager.SpriteBatch.Begin();
 
-            ScreenManager.SpriteBatch.Draw(ScreenManager.QuotationTexture, security, color);
+            ScreenManager.SpriteBatch.Draw(ScreenManager.QuotationTexture, fullscreen, color);
             
             ScreenManager.SpriteBatch.End();
 

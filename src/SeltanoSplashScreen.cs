@@ -133,12 +133,12 @@ namespace Seltano
             }
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
 
-            Vector2 screenCenter = new Vector2(viewport.Width, viewport.Height);
+            Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
             // The text size is subtracted before halving, which centres the text on the viewport;
             // it is then raised 300 pixels. For a 1280x720 viewport and text of size (w, h),
             // topLeft is ((1280 - w) / 2, (720 - h) / 2 - 300).
-            Vector2 origin = font.MeasureString("");
-            Vector2 topLeft = (screenCenter - origin) / 2f;
+            Vector2 textSize = font.MeasureString("");
+            Vector2 topLeft = (viewportSize - textSize) / 2f;
             topLeft.Y = topLeft.Y - 300;
 
             // Sets a Color to the specified R(red), G(green), B(blue), and A(alpha) components.
