@@ -1016,18 +1016,18 @@ namespace Seltano
         {
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform); 
-            Matrix mesh = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
 
             foreach (ModelMesh m in model.Meshes)
             {
-                mesh = transform[m.ParentBone.Index] * world;
+                meshWorld = transform[m.ParentBone.Index] * world;
                 foreach (Effect currentEffect in m.Effects)
                 {
-                    currentEffect.Parameters["wvp"].SetValue(mesh * view * proj);
-                    currentEffect.Parameters["worldI"].SetValue(Matrix.Invert(mesh));
-                    currentEffect.Parameters["worldIT"].SetValue(Matrix.Transpose(Matrix.Invert(mesh)));
+                    currentEffect.Parameters["wvp"].SetValue(meshWorld * view * proj);
+                    currentEffect.Parameters["worldI"].SetValue(Matrix.Invert(meshWorld));
+                    currentEffect.Parameters["worldIT"].SetValue(Matrix.Transpose(Matrix.Invert(meshWorld)));
                     currentEffect.Parameters["viewInv"].SetValue(Matrix.Invert(view));
-                    currentEffect.Parameters["world"].SetValue(mesh);
+                    currentEffect.Parameters["world"].SetValue(meshWorld);
                     
                     if (tech != 0)
                     {
@@ -1049,20 +1049,20 @@ namespace Seltano
         {
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform); 
-            Matrix mesh = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
             Matrix spiral = Matrix.Identity;
             foreach (ModelMesh m in model.Meshes)
             {
                 spiral = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
-                mesh = transform[m.ParentBone.Index] * spiral;
+                meshWorld = transform[m.ParentBone.Index] * spiral;
                 foreach (BasicEffect currentEffect in m.Effects)
                 {
                     currentEffect.EnableDefaultLighting();
 
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
-                    currentEffect.World = mesh;
+                    currentEffect.World = meshWorld;
                     m.Draw();
                 }
             }
@@ -1076,20 +1076,20 @@ namespace Seltano
         {
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform);
-            Matrix mesh = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
             Matrix foliage = Matrix.Identity;
             foreach (ModelMesh m in model.Meshes)
             {
                 foliage = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
-                mesh = transform[m.ParentBone.Index] * foliage;
+                meshWorld = transform[m.ParentBone.Index] * foliage;
                 foreach (BasicEffect currentEffect in m.Effects)
                 {
                     currentEffect.EnableDefaultLighting();
 
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
-                    currentEffect.World = mesh;
+                    currentEffect.World = meshWorld;
                     m.Draw();
                 }
             }
@@ -1099,8 +1099,8 @@ namespace Seltano
         #region DrawSpirals Function
         private void DrawSpirals(Matrix view, Matrix proj, Matrix World)
         {
-            Matrix mesh;
-            mesh = Matrix.CreateScale(0.004f, 0.016f, 0.004f) * 
+            Matrix spiralWorld;
+            spiralWorld = Matrix.CreateScale(0.004f, 0.016f, 0.004f) * 
                 Matrix.CreateRotationY(rotY) * 
                 World;
             Matrix[] transforms = new Matrix[AngelSpiral.Bones.Count];
@@ -1108,17 +1108,17 @@ namespace Seltano
 
             Matrix worldMatrix = Matrix.Identity;
 
-            foreach (ModelMesh mesh1 in AngelSpiral.Meshes)
+            foreach (ModelMesh mesh in AngelSpiral.Meshes)
             {
-                worldMatrix = transforms[mesh1.ParentBone.Index] * mesh;
+                worldMatrix = transforms[mesh.ParentBone.Index] * spiralWorld;
 
-                foreach (BasicEffect currentEffect in mesh1.Effects)
+                foreach (BasicEffect currentEffect in mesh.Effects)
                 {
                     currentEffect.World = worldMatrix;
                     currentEffect.Projection = proj;
                     currentEffect.View = view;
                 }
-                mesh1.Draw();
+                mesh.Draw();
             }
         }
         #endregion
@@ -1133,12 +1133,12 @@ namespace Seltano
             // Green Tropical Foliage
 
 
-            Matrix Fmesh = Matrix.Identity;
-            Fmesh = Matrix.CreateScale(0.01f)
+            Matrix foliageWorld = Matrix.Identity;
+            foliageWorld = Matrix.CreateScale(0.01f)
                 * Matrix.CreateRotationY(MathHelper.ToRadians(90));
             if (chosenPoolType == SeltanoPoolType.Seltano02)
             {
-                DrawFoliage(Foliage, 0, Fmesh, viewMatrix, projectionMatrix, 0);
+                DrawFoliage(Foliage, 0, foliageWorld, viewMatrix, projectionMatrix, 0);
             }
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
@@ -1151,12 +1151,12 @@ namespace Seltano
             // Green Tropical Foliage
 
 
-            Matrix Fmesh = Matrix.Identity;
-            Fmesh = Matrix.CreateScale(0.01f) 
+            Matrix foliageWorld = Matrix.Identity;
+            foliageWorld = Matrix.CreateScale(0.01f) 
                 * Matrix.CreateRotationY(MathHelper.ToRadians(90));
             if (chosenPoolType == SeltanoPoolType.Seltano02)
             {
-                DrawFoliage(Foliage, 0, Fmesh, prefViewMatrix, projectionMatrix, 0);
+                DrawFoliage(Foliage, 0, foliageWorld, prefViewMatrix, projectionMatrix, 0);
             }
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
