@@ -98,31 +98,31 @@ namespace Seltano
         }
         public override void Draw(GameTime gameTime)
         {
-            Vector2 position1 = new Vector2(0.0f, 0.0f);
+            Vector2 position = new Vector2(0.0f, 0.0f);
             // The offset grows with the square of TransitionPosition: at 0.5 the image sits 64 px
             // left when entering and 128 px right when leaving.
             float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
-            Vector2 position2 = new Vector2(0, 0);
+            Vector2 backgroundPosition = new Vector2(0, 0);
 
             if (ScreenState == ScreenState.TransitionOn)
             {
-                position1.X -= transitionOffset * 256f;
-                position2.X -= transitionOffset * 256f;
+                position.X -= transitionOffset * 256f;
+                backgroundPosition.X -= transitionOffset * 256f;
             }
             else
             {
-                position1.X += transitionOffset * 512f;
-                position2.X += transitionOffset * 512f;
+                position.X += transitionOffset * 512f;
+                backgroundPosition.X += transitionOffset * 512f;
             }
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             Color color = Color.White * (TransitionAlpha / 255f);
 
-            Rectangle helpscreenpostition = new Rectangle((int)position2.X, (int)position2.Y, viewport.Width, viewport.Height);
+            Rectangle backgroundRectangle = new Rectangle((int)backgroundPosition.X, (int)backgroundPosition.Y, viewport.Width, viewport.Height);
 
             ScreenManager.SpriteBatch.Begin();
 
-            ScreenManager.SpriteBatch.Draw(BackGroundTexture, helpscreenpostition, color);
+            ScreenManager.SpriteBatch.Draw(BackGroundTexture, backgroundRectangle, color);
 
             ScreenManager.SpriteBatch.End();
 

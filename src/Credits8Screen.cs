@@ -100,21 +100,21 @@ namespace Seltano
         }
         public override void Draw(GameTime gameTime)
         {
-            Vector2 position1 = new Vector2(0.0f, 0.0f);
+            Vector2 position = new Vector2(0.0f, 0.0f);
             // Squaring eases the slide: at TransitionPosition 0.5 the offset is 0.25, giving 64 px
             // to the left while entering and 128 px to the right while leaving.
             float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
-            Vector2 position2 = new Vector2(0, 0);
+            Vector2 backgroundPosition = new Vector2(0, 0);
 
             if (ScreenState == ScreenState.TransitionOn)
             {
-                position1.X -= transitionOffset * 256f;
-                position2.X -= transitionOffset * 256f;
+                position.X -= transitionOffset * 256f;
+                backgroundPosition.X -= transitionOffset * 256f;
             }
             else
             {
-                position1.X += transitionOffset * 512f;
-                position2.X += transitionOffset * 512f;
+                position.X += transitionOffset * 512f;
+                backgroundPosition.X += transitionOffset * 512f;
             }
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
@@ -122,11 +122,11 @@ namespace Seltano
 
             // The image is stretched to the viewport size and shifted only horizontally by the
             // transition offset.
-            Rectangle helpscreenpostition = new Rectangle((int)position2.X, (int)position2.Y, viewport.Width, viewport.Height);
+            Rectangle backgroundRectangle = new Rectangle((int)backgroundPosition.X, (int)backgroundPosition.Y, viewport.Width, viewport.Height);
 
             ScreenManager.SpriteBatch.Begin();
 
-            ScreenManager.SpriteBatch.Draw(BackGroundTexture, helpscreenpostition, color);
+            ScreenManager.SpriteBatch.Draw(BackGroundTexture, backgroundRectangle, color);
 
             ScreenManager.SpriteBatch.End();
 

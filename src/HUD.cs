@@ -224,8 +224,8 @@ namespace Seltano
 
 
         /// <param name="score"></param>
-        /// <param name="Locaction"></param>
-        public void SetAnimatedScores(string score, Vector3 Locaction)
+        /// <param name="location"></param>
+        public void SetAnimatedScores(string score, Vector3 location)
         {
             this.isDrawingAnimatedScore = true;
             // Each call replaces the text, the start point and the rise, so a new score takes over
@@ -235,7 +235,7 @@ namespace Seltano
 
             // The world position is raised 2 units before it is projected to screen pixels, so the
             // text starts just above the point scored.
-            Point finalLocation = HelperClasses.ExtraFunctions.Convert3DPointTo2D(Locaction + new Vector3(0, 2f, 0));
+            Point finalLocation = HelperClasses.ExtraFunctions.Convert3DPointTo2D(location + new Vector3(0, 2f, 0));
 
             this.AnimatedScoreOrigin.X = finalLocation.X;
             this.AnimatedScoreOrigin.Y = finalLocation.Y;

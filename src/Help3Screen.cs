@@ -224,7 +224,7 @@ namespace Seltano
 
             // The rectangle always keeps the full viewport size, so the image is stretched to fill
             // the screen and only its X position moves.
-            Rectangle sceenTextBounds = new Rectangle(
+            Rectangle backgroundRectangle = new Rectangle(
                          (int)origin.X,
                          (int)origin.Y,
                          viewport.Width,
@@ -236,7 +236,7 @@ namespace Seltano
             this.ScreenManager.SpriteBatch.Begin();
 
 
-            this.ScreenManager.SpriteBatch.Draw(BackGroundTexture, sceenTextBounds, color);
+            this.ScreenManager.SpriteBatch.Draw(BackGroundTexture, backgroundRectangle, color);
 
 
 

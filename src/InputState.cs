@@ -159,10 +159,10 @@ namespace Seltano
         {
             get
             {
-                 bool b = IsNewButtonPress (Buttons.Start) || IsNewButtonPress(Buttons.A);
+                 bool pressed = IsNewButtonPress (Buttons.Start) || IsNewButtonPress(Buttons.A);
 
                  BackgroundScreen.PreferredControllerIndex = WhoOwnsGameIndex;
-                return b;
+                return pressed;
             }
         }
 

@@ -26,7 +26,7 @@ namespace Seltano
     {
         string message;
         Texture2D gradientTexture;
-        Texture2D gradientTexture2;
+        Texture2D popupTexture;
         /// <summary>
         /// When true, a select press is ignored and only back or cancel close the box.
         /// </summary>
@@ -82,7 +82,7 @@ namespace Seltano
         /// </summary>
         public MessageBoxScreen(Texture2D texture)
         {
-            gradientTexture2 = texture;
+            popupTexture = texture;
 
             IsPopup = true;
 
@@ -98,7 +98,7 @@ namespace Seltano
         {
             // Only this constructor can set CancelOnly; the others leave it false.
             CancelOnly = cancelonly;
-            gradientTexture2 = texture;
+            popupTexture = texture;
 
             IsPopup = true;
 
@@ -116,8 +116,8 @@ namespace Seltano
         {
             ContentManager content = ScreenManager.Game.Content;
             gradientTexture = content.Load<Texture2D>(AssetsPaths.TEXTURES_DIRECTORY + "gradient");
-            if (gradientTexture2 == null)
-                gradientTexture2 = gradientTexture;
+            if (popupTexture == null)
+                popupTexture = gradientTexture;
         }
 
         #endregion
@@ -188,7 +188,7 @@ namespace Seltano
 
             // Centres the image: on a viewport 1280 wide, an image 600 wide starts at x 340.
             // Integer division drops half pixels.
-            Vector2 position = new Vector2((viewport.Width / 2) - (gradientTexture2.Width / 2), (viewport.Height / 2) - (gradientTexture2.Height / 2));
+            Vector2 position = new Vector2((viewport.Width / 2) - (popupTexture.Width / 2), (viewport.Height / 2) - (popupTexture.Height / 2));
 
             // While opening, the image slides down from up to 256 px above centre; while closing,
             // it slides down to up to 512 px below centre, eased by the squared position.
@@ -203,13 +203,13 @@ namespace Seltano
             projection.X = (int)position.X;
             projection.Y = (int)position.Y;
             // Drawn at the texture's own size, with no scaling.
-            projection.Width = gradientTexture2.Width;
-            projection.Height = gradientTexture2.Height;
+            projection.Width = popupTexture.Width;
+            projection.Height = popupTexture.Height;
 
             Color color = Color.White * (TransitionAlpha / 255f);
 
             spriteBatch.Begin();
-            spriteBatch.Draw(gradientTexture2,
+            spriteBatch.Draw(popupTexture,
                 projection,
                 color);
             if (message != null)

@@ -137,9 +137,9 @@ namespace Seltano
             color = color * (screen.TransitionAlpha / 255f);
 
             // Draw text, vertically centered on the position.
-            ScreenManager ScreenManager = screen.ScreenManager;
-            SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            SpriteFont font = ScreenManager.Font;
+            ScreenManager screenManager = screen.ScreenManager;
+            SpriteBatch spriteBatch = screenManager.SpriteBatch;
+            SpriteFont font = screenManager.Font;
 
             // An origin at half the line spacing centres the text vertically on the position. The
             // x of 0 keeps its left edge at position.X.

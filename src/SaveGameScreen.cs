@@ -18,7 +18,7 @@ namespace Seltano
 
         #region Fields
         string message;
-        Texture2D gradientTexture2;
+        Texture2D popupTexture;
         float elapsed;
         #endregion
 
@@ -38,7 +38,7 @@ namespace Seltano
         public override void LoadContent()
         {
             ContentManager content = ScreenManager.Game.Content;
-            gradientTexture2 = content.Load<Texture2D>(AssetsPaths.TEXTURES_DIRECTORY + "SaveGameScreen");
+            popupTexture = content.Load<Texture2D>(AssetsPaths.TEXTURES_DIRECTORY + "SaveGameScreen");
 
         }
 
@@ -78,7 +78,7 @@ namespace Seltano
             // the movement slow down as it nears the end).
             float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
 
-            Vector2 position = new Vector2(viewport.Width / 2 - gradientTexture2.Width / 2, viewport.Height / 2 - gradientTexture2.Height / 2);
+            Vector2 position = new Vector2(viewport.Width / 2 - popupTexture.Width / 2, viewport.Height / 2 - popupTexture.Height / 2);
 
             // Slide text for save game screen
             if ((ScreenState == ScreenState.TransitionOff))
@@ -96,15 +96,15 @@ namespace Seltano
             spriteRect.X = (int)position.X;
             spriteRect.Y = (int)position.Y;
 
-            spriteRect.Width = gradientTexture2.Width;
-            spriteRect.Height = gradientTexture2.Height;
+            spriteRect.Width = popupTexture.Width;
+            spriteRect.Height = popupTexture.Height;
 
             Color textColor = Color.White * (this.TransitionAlpha / 255f);
 
 
             // Draw the message box
             spriteBatch.Begin();
-            spriteBatch.Draw(gradientTexture2, spriteRect, textColor);
+            spriteBatch.Draw(popupTexture, spriteRect, textColor);
 
 
             // Add Text

@@ -232,90 +232,90 @@ namespace Seltano
         /// </summary>
         public static void CreateNewHighScores()
         {
-            GameData GameData1 = SaveData;
+            GameData gameData = SaveData;
             if (SaveData.Name == null || SaveData.HiScore == null
             || SaveData.Date == null)
             {
-                GameData1.Name = new string[11];
-                GameData1.HiScore = new int[11];
-                GameData1.Date = new string[11];
-                GameData1.Remarks = new string[11];
+                gameData.Name = new string[11];
+                gameData.HiScore = new int[11];
+                gameData.Date = new string[11];
+                gameData.Remarks = new string[11];
                 // Only the level 1 table gets a Level array, with every slot set to zero.
-                GameData1.Level = new int[11];
+                gameData.Level = new int[11];
 
-                for (int i = 0; i < GameData1.Name.Length; i++)
+                for (int i = 0; i < gameData.Name.Length; i++)
                 {
-                    GameData1.Name[i] = "--";
-                    GameData1.HiScore[i] = 0;
-                    GameData1.Date[i] = "--";
+                    gameData.Name[i] = "--";
+                    gameData.HiScore[i] = 0;
+                    gameData.Date[i] = "--";
                     // In the rebuilt tables the Remarks slot holds a label naming the level the
                     // table belongs to.
-                    GameData1.Remarks[i] = "Level 1";
-                    GameData1.Level[i] = 0;
+                    gameData.Remarks[i] = "Level 1";
+                    gameData.Level[i] = 0;
                 }
             }
             if (SaveData.Name2 == null || SaveData.HiScore2 == null
                 || SaveData.Date2 == null)
             {
-                GameData1.Name2 = new string[11];
-                GameData1.HiScore2 = new int[11];
-                GameData1.Date2 = new string[11];
-                GameData1.Remarks2 = new string[11];
-                for (int i = 0; i < GameData1.Name2.Length; i++)
+                gameData.Name2 = new string[11];
+                gameData.HiScore2 = new int[11];
+                gameData.Date2 = new string[11];
+                gameData.Remarks2 = new string[11];
+                for (int i = 0; i < gameData.Name2.Length; i++)
                 {
-                    GameData1.Name2[i] = "--";
-                    GameData1.HiScore2[i] = 0;
-                    GameData1.Date2[i] = "--";
-                    GameData1.Remarks2[i] = "Level 2";
+                    gameData.Name2[i] = "--";
+                    gameData.HiScore2[i] = 0;
+                    gameData.Date2[i] = "--";
+                    gameData.Remarks2[i] = "Level 2";
                 }
             }
             if (SaveData.Name3 == null || SaveData.HiScore3 == null
                 || SaveData.Date3 == null)
             {
-                GameData1.Name3 = new string[11];
-                GameData1.HiScore3 = new int[11];
-                GameData1.Date3 = new string[11];
-                GameData1.Remarks3 = new string[11];
-                for (int i = 0; i < GameData1.Name3.Length; i++)
+                gameData.Name3 = new string[11];
+                gameData.HiScore3 = new int[11];
+                gameData.Date3 = new string[11];
+                gameData.Remarks3 = new string[11];
+                for (int i = 0; i < gameData.Name3.Length; i++)
                 {
-                    GameData1.Name3[i] = "--";
-                    GameData1.HiScore3[i] = 0;
-                    GameData1.Date3[i] = "--";
-                    GameData1.Remarks3[i] = "Level 3";
+                    gameData.Name3[i] = "--";
+                    gameData.HiScore3[i] = 0;
+                    gameData.Date3[i] = "--";
+                    gameData.Remarks3[i] = "Level 3";
                 }
             }
             if (SaveData.Name4 == null || SaveData.HiScore4 == null
                 || SaveData.Date4 == null)
             {
-                GameData1.Name4 = new string[11];
-                GameData1.HiScore4 = new int[11];
-                GameData1.Date4 = new string[11];
-                GameData1.Remarks4 = new string[11];
-                for (int i = 0; i < GameData1.Name4.Length; i++)
+                gameData.Name4 = new string[11];
+                gameData.HiScore4 = new int[11];
+                gameData.Date4 = new string[11];
+                gameData.Remarks4 = new string[11];
+                for (int i = 0; i < gameData.Name4.Length; i++)
                 {
-                    GameData1.Name4[i] = "--";
-                    GameData1.HiScore4[i] = 0;
-                    GameData1.Date4[i] = "--";
-                    GameData1.Remarks4[i] = "Level 4";
+                    gameData.Name4[i] = "--";
+                    gameData.HiScore4[i] = 0;
+                    gameData.Date4[i] = "--";
+                    gameData.Remarks4[i] = "Level 4";
                 }
             }
             if (SaveData.Name5 == null || SaveData.HiScore5 == null
                 || SaveData.Date5 == null)
             {
-                GameData1.Name5 = new string[11];
-                GameData1.HiScore5 = new int[11];
-                GameData1.Date5 = new string[11];
-                GameData1.Remarks5 = new string[11];
-                for (int i = 0; i < GameData1.Name5.Length; i++)
+                gameData.Name5 = new string[11];
+                gameData.HiScore5 = new int[11];
+                gameData.Date5 = new string[11];
+                gameData.Remarks5 = new string[11];
+                for (int i = 0; i < gameData.Name5.Length; i++)
                 {
-                    GameData1.Name5[i] = "--";
-                    GameData1.HiScore5[i] = 0;
-                    GameData1.Date5[i] = "--";
-                    GameData1.Remarks5[i] = "Level 5";
+                    gameData.Name5[i] = "--";
+                    gameData.HiScore5[i] = 0;
+                    gameData.Date5[i] = "--";
+                    gameData.Remarks5[i] = "Level 5";
                 }
             }
             // Assigning the result back guarantees that SaveData holds the tables filled in above.
-            SaveData = GameData1;
+            SaveData = gameData;
         }
 
         protected override void Initialize()
