@@ -133,7 +133,7 @@ namespace Seltano
             Sound.Play("ButtonClick1");
 
             // Exit this screen
-            ExitScreen(); ;
+            ExitScreen();
 
             // Go to the next menu
             this.ScreenManager.AddScreen(new Help4Screen(this.ScreenManager, this.ParentScreen));
@@ -149,7 +149,7 @@ namespace Seltano
             Sound.Play("ButtonClick1");
 
             // Exit this screen
-            ExitScreen(); ;
+            ExitScreen();
 
             // GO to the previous menu
             this.ScreenManager.AddScreen(new Help2Screen(this.ScreenManager, this.ParentScreen));

@@ -397,7 +397,7 @@ namespace Seltano
             Sounds.Sound.Play("ButtonClick1");
             // Uses the same stop, play and resume sequence as the high scores entry, then swaps to
             // the credits screen.
-            Sounds.Sound.StopCategory("Music"); ;
+            Sounds.Sound.StopCategory("Music");
             Sounds.Sound.Update();
             Sounds.Sound.Play("ride-all-day");
             Sounds.Sound.Play("applause-4");

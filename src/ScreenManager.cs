@@ -65,7 +65,7 @@ namespace Seltano
         /// class.
         /// </summary>
         public Texture2D GamerTagTexture { get { return gamerTagTexture; } set { gamerTagTexture = value; } }
-        public Gamer CurrentGamer { get { return currentGamer; } set { currentGamer = value; ; } }
+        public Gamer CurrentGamer { get { return currentGamer; } set { currentGamer = value; } }
         public string CurrentGamerTag { get { return currentGamerTag; } set { currentGamerTag = value; } }
 
         // Should the Screen Manager produce debug trace strings of its on activity?
