@@ -126,7 +126,7 @@ namespace Seltano
             Vector2 pos = new Vector2(0, 0);
 
             Viewport viewport = base.Game.GraphicsDevice.Viewport;
-            if (this.GameOverState == 0)
+            if (this.GameOverState == (int)GameOverStates.GAMEOVER)
             {
                 // Example with a 1280-pixel viewport, a 400-pixel banner and transition 1: X = 640
                 // - 200 = 440. The Y offset swings ±15 pixels around the vertical centre, with a
