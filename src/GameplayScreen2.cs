@@ -397,21 +397,21 @@ namespace Seltano
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform);
 
-            Matrix wvp = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
 
             foreach (ModelMesh modelMesh in model.Meshes)
             {
-                wvp = (transform[modelMesh.ParentBone.Index]) * world;
+                meshWorld = (transform[modelMesh.ParentBone.Index]) * world;
                 foreach (Effect currentEffect in modelMesh.Effects)
                 {
-                    currentEffect.Parameters["wvp"].SetValue(wvp * view * proj);
+                    currentEffect.Parameters["wvp"].SetValue(meshWorld * view * proj);
                     currentEffect.Parameters["worldI"].SetValue(
-                        Matrix.Invert(wvp));
+                        Matrix.Invert(meshWorld));
                     currentEffect.Parameters["worldIT"].SetValue(
-                        Matrix.Transpose(Matrix.Invert(wvp)));
+                        Matrix.Transpose(Matrix.Invert(meshWorld)));
                     currentEffect.Parameters["viewInv"].SetValue(
                         Matrix.Invert(view));
-                    currentEffect.Parameters["world"].SetValue(wvp);
+                    currentEffect.Parameters["world"].SetValue(meshWorld);
                     if (tech != 0)
                     {
                         currentEffect.Parameters["Culling"].SetValue(1);
@@ -436,21 +436,21 @@ namespace Seltano
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform);
 
-            Matrix wvp = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
             foreach (ModelMesh modelMesh in model.Meshes)
             {
-                Matrix world2 = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
+                Matrix rotatedWorld = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
 
-                wvp = (transform[modelMesh.ParentBone.Index]) * world2;
+                meshWorld = (transform[modelMesh.ParentBone.Index]) * rotatedWorld;
                 foreach (BasicEffect currentEffect in modelMesh.Effects)
                 {
 
                     currentEffect.EnableDefaultLighting();
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
-                    currentEffect.World = wvp;
+                    currentEffect.World = meshWorld;
                     modelMesh.Draw();
                 }
             }
@@ -464,21 +464,21 @@ namespace Seltano
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform);
 
-            Matrix wvp = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
             foreach (ModelMesh modelMesh in model.Meshes)
             {
-                Matrix world2 = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
+                Matrix rotatedWorld = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
 
-                wvp = (transform[modelMesh.ParentBone.Index]) * world2;
+                meshWorld = (transform[modelMesh.ParentBone.Index]) * rotatedWorld;
                 foreach (BasicEffect currentEffect in modelMesh.Effects)
                 {
 
                     currentEffect.EnableDefaultLighting();
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
-                    currentEffect.World = wvp;
+                    currentEffect.World = meshWorld;
                     modelMesh.Draw();
                 }
             }
