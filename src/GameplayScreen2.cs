@@ -115,11 +115,11 @@ namespace Seltano
             if (level == null)
                 level = new Level1(ScreenManager.Game);
             ScreenManager.Game.Components.Add(level);
-            ((GameComponent)level).UpdateOrder = 2;
+            level.UpdateOrder = 2;
 
             bloom = new BloomComponent(ScreenManager.Game);
             ScreenManager.Game.Components.Add(bloom);
-            ((GameComponent)bloom).UpdateOrder = 3;
+            bloom.UpdateOrder = 3;
             bloomSettingsIndex = 2;
             bloom.Settings = BloomSettings.PresetSettings[bloomSettingsIndex];
             bloom.Visible = false;
@@ -335,7 +335,7 @@ namespace Seltano
             Rectangle safeArea = ExtraFunctions.SimulateSafeArea(ScreenManager.Game.GraphicsDevice.Viewport.TitleSafeArea);
             hud.DrawHUD(spriteBatch, safeArea, gameTime);
 
-            string strSample = poolArea.TotalAngels.ToString();
+            string message = poolArea.TotalAngels.ToString();
             if (level.GameStatusMessage != "")
             {
                 if (level.GamePlayDuration <= 0)
@@ -352,24 +352,24 @@ namespace Seltano
                 }
             }
 
-            strSample = "Pool of Seltano";
+            message = "Pool of Seltano";
 
             Viewport viewport = ScreenManager.Game.GraphicsDevice.Viewport;
-            Vector2 fontSize = seltanoHeaderFont.MeasureString(strSample);
+            Vector2 fontSize = seltanoHeaderFont.MeasureString(message);
             Vector2 fontOrigin = fontSize;
             fontOrigin.X = fontOrigin.X / 2;
             fontOrigin.Y = 0;
-            spriteBatch.DrawString(seltanoHeaderFont, strSample, new Vector2(viewport.Width / 2, safeArea.Y + 7f), Color.Black, 0, fontOrigin, .75f, 0, 0);
-            spriteBatch.DrawString(seltanoHeaderFont, strSample, new Vector2(viewport.Width / 2, safeArea.Y + 5f), Color.LightYellow, 0, fontOrigin, .75f, 0, 0);
+            spriteBatch.DrawString(seltanoHeaderFont, message, new Vector2(viewport.Width / 2, safeArea.Y + 7f), Color.Black, 0, fontOrigin, .75f, 0, 0);
+            spriteBatch.DrawString(seltanoHeaderFont, message, new Vector2(viewport.Width / 2, safeArea.Y + 5f), Color.LightYellow, 0, fontOrigin, .75f, 0, 0);
 
 
-            strSample = "Azubi's";
-            fontSize = seltanoHeaderFont.MeasureString(strSample);
+            message = "Azubi's";
+            fontSize = seltanoHeaderFont.MeasureString(message);
             fontOrigin = fontSize;
             fontOrigin.X = fontOrigin.X / 2;
             fontOrigin.Y = 0;
-            spriteBatch.DrawString(seltanoHeaderFont, strSample, new Vector2(viewport.Width / 2, safeArea.Y - 3f), Color.Black, 0, fontOrigin, .45f, 0, 0);
-            spriteBatch.DrawString(seltanoHeaderFont, strSample, new Vector2(viewport.Width / 2, safeArea.Y - 5f), Color.LightYellow, 0, fontOrigin, .45f, 0, 0);
+            spriteBatch.DrawString(seltanoHeaderFont, message, new Vector2(viewport.Width / 2, safeArea.Y - 3f), Color.Black, 0, fontOrigin, .45f, 0, 0);
+            spriteBatch.DrawString(seltanoHeaderFont, message, new Vector2(viewport.Width / 2, safeArea.Y - 5f), Color.LightYellow, 0, fontOrigin, .45f, 0, 0);
 
             spriteBatch.End();
 
@@ -397,21 +397,21 @@ namespace Seltano
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform);
 
-            Matrix wvp = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
 
             foreach (ModelMesh modelMesh in model.Meshes)
             {
-                wvp = (transform[modelMesh.ParentBone.Index]) * world;
+                meshWorld = (transform[modelMesh.ParentBone.Index]) * world;
                 foreach (Effect currentEffect in modelMesh.Effects)
                 {
-                    currentEffect.Parameters["wvp"].SetValue(wvp * view * proj);
+                    currentEffect.Parameters["wvp"].SetValue(meshWorld * view * proj);
                     currentEffect.Parameters["worldI"].SetValue(
-                        Matrix.Invert(wvp));
+                        Matrix.Invert(meshWorld));
                     currentEffect.Parameters["worldIT"].SetValue(
-                        Matrix.Transpose(Matrix.Invert(wvp)));
+                        Matrix.Transpose(Matrix.Invert(meshWorld)));
                     currentEffect.Parameters["viewInv"].SetValue(
                         Matrix.Invert(view));
-                    currentEffect.Parameters["world"].SetValue(wvp);
+                    currentEffect.Parameters["world"].SetValue(meshWorld);
                     if (tech != 0)
                     {
                         currentEffect.Parameters["Culling"].SetValue(1);
@@ -436,21 +436,21 @@ namespace Seltano
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform);
 
-            Matrix wvp = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
             foreach (ModelMesh modelMesh in model.Meshes)
             {
-                Matrix world2 = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
+                Matrix rotatedWorld = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
 
-                wvp = (transform[modelMesh.ParentBone.Index]) * world2;
+                meshWorld = (transform[modelMesh.ParentBone.Index]) * rotatedWorld;
                 foreach (BasicEffect currentEffect in modelMesh.Effects)
                 {
 
                     currentEffect.EnableDefaultLighting();
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
-                    currentEffect.World = wvp;
+                    currentEffect.World = meshWorld;
                     modelMesh.Draw();
                 }
             }
@@ -464,21 +464,21 @@ namespace Seltano
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform);
 
-            Matrix wvp = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
             foreach (ModelMesh modelMesh in model.Meshes)
             {
-                Matrix world2 = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
+                Matrix rotatedWorld = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
 
-                wvp = (transform[modelMesh.ParentBone.Index]) * world2;
+                meshWorld = (transform[modelMesh.ParentBone.Index]) * rotatedWorld;
                 foreach (BasicEffect currentEffect in modelMesh.Effects)
                 {
 
                     currentEffect.EnableDefaultLighting();
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
-                    currentEffect.World = wvp;
+                    currentEffect.World = meshWorld;
                     modelMesh.Draw();
                 }
             }

@@ -1016,18 +1016,18 @@ namespace Seltano
         {
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform); 
-            Matrix mesh = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
 
             foreach (ModelMesh m in model.Meshes)
             {
-                mesh = transform[m.ParentBone.Index] * world;
+                meshWorld = transform[m.ParentBone.Index] * world;
                 foreach (Effect currentEffect in m.Effects)
                 {
-                    currentEffect.Parameters["wvp"].SetValue(mesh * view * proj);
-                    currentEffect.Parameters["worldI"].SetValue(Matrix.Invert(mesh));
-                    currentEffect.Parameters["worldIT"].SetValue(Matrix.Transpose(Matrix.Invert(mesh)));
+                    currentEffect.Parameters["wvp"].SetValue(meshWorld * view * proj);
+                    currentEffect.Parameters["worldI"].SetValue(Matrix.Invert(meshWorld));
+                    currentEffect.Parameters["worldIT"].SetValue(Matrix.Transpose(Matrix.Invert(meshWorld)));
                     currentEffect.Parameters["viewInv"].SetValue(Matrix.Invert(view));
-                    currentEffect.Parameters["world"].SetValue(mesh);
+                    currentEffect.Parameters["world"].SetValue(meshWorld);
                     
                     if (tech != 0)
                     {
@@ -1049,20 +1049,20 @@ namespace Seltano
         {
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform); 
-            Matrix mesh = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
             Matrix spiral = Matrix.Identity;
             foreach (ModelMesh m in model.Meshes)
             {
                 spiral = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
-                mesh = transform[m.ParentBone.Index] * spiral;
+                meshWorld = transform[m.ParentBone.Index] * spiral;
                 foreach (BasicEffect currentEffect in m.Effects)
                 {
                     currentEffect.EnableDefaultLighting();
 
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
-                    currentEffect.World = mesh;
+                    currentEffect.World = meshWorld;
                     m.Draw();
                 }
             }
@@ -1076,20 +1076,20 @@ namespace Seltano
         {
             transform = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transform);
-            Matrix mesh = Matrix.Identity;
+            Matrix meshWorld = Matrix.Identity;
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
             Matrix foliage = Matrix.Identity;
             foreach (ModelMesh m in model.Meshes)
             {
                 foliage = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(rot), MathHelper.ToRadians(0), MathHelper.ToRadians(0)) * world;
-                mesh = transform[m.ParentBone.Index] * foliage;
+                meshWorld = transform[m.ParentBone.Index] * foliage;
                 foreach (BasicEffect currentEffect in m.Effects)
                 {
                     currentEffect.EnableDefaultLighting();
 
                     currentEffect.View = view;
                     currentEffect.Projection = proj;
-                    currentEffect.World = mesh;
+                    currentEffect.World = meshWorld;
                     m.Draw();
                 }
             }
@@ -1099,8 +1099,8 @@ namespace Seltano
         #region DrawSpirals Function
         private void DrawSpirals(Matrix view, Matrix proj, Matrix World)
         {
-            Matrix mesh;
-            mesh = Matrix.CreateScale(0.004f, 0.016f, 0.004f) * 
+            Matrix spiralWorld;
+            spiralWorld = Matrix.CreateScale(0.004f, 0.016f, 0.004f) * 
                 Matrix.CreateRotationY(rotY) * 
                 World;
             Matrix[] transforms = new Matrix[AngelSpiral.Bones.Count];
@@ -1108,17 +1108,17 @@ namespace Seltano
 
             Matrix worldMatrix = Matrix.Identity;
 
-            foreach (ModelMesh mesh1 in AngelSpiral.Meshes)
+            foreach (ModelMesh mesh in AngelSpiral.Meshes)
             {
-                worldMatrix = transforms[mesh1.ParentBone.Index] * mesh;
+                worldMatrix = transforms[mesh.ParentBone.Index] * spiralWorld;
 
-                foreach (BasicEffect currentEffect in mesh1.Effects)
+                foreach (BasicEffect currentEffect in mesh.Effects)
                 {
                     currentEffect.World = worldMatrix;
                     currentEffect.Projection = proj;
                     currentEffect.View = view;
                 }
-                mesh1.Draw();
+                mesh.Draw();
             }
         }
         #endregion
@@ -1133,12 +1133,12 @@ namespace Seltano
             // Green Tropical Foliage
 
 
-            Matrix Fmesh = Matrix.Identity;
-            Fmesh = Matrix.CreateScale(0.01f)
+            Matrix foliageWorld = Matrix.Identity;
+            foliageWorld = Matrix.CreateScale(0.01f)
                 * Matrix.CreateRotationY(MathHelper.ToRadians(90));
             if (chosenPoolType == SeltanoPoolType.Seltano02)
             {
-                DrawFoliage(Foliage, 0, Fmesh, viewMatrix, projectionMatrix, 0);
+                DrawFoliage(Foliage, 0, foliageWorld, viewMatrix, projectionMatrix, 0);
             }
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
@@ -1151,12 +1151,12 @@ namespace Seltano
             // Green Tropical Foliage
 
 
-            Matrix Fmesh = Matrix.Identity;
-            Fmesh = Matrix.CreateScale(0.01f) 
+            Matrix foliageWorld = Matrix.Identity;
+            foliageWorld = Matrix.CreateScale(0.01f) 
                 * Matrix.CreateRotationY(MathHelper.ToRadians(90));
             if (chosenPoolType == SeltanoPoolType.Seltano02)
             {
-                DrawFoliage(Foliage, 0, Fmesh, prefViewMatrix, projectionMatrix, 0);
+                DrawFoliage(Foliage, 0, foliageWorld, prefViewMatrix, projectionMatrix, 0);
             }
             ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
 
@@ -1244,17 +1244,15 @@ namespace Seltano
     
             bloom.Draw(gameTime);
 
-            BlendState pSpriteBlendMode = BlendState.AlphaBlend;
-            SpriteSortMode pSpriteSortMode = SpriteSortMode.Immediate;
-            spriteBatch.Begin(pSpriteSortMode, pSpriteBlendMode);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             
-            Rectangle Hud = ExtraFunctions.SimulateSafeArea(ScreenManager.Game.GraphicsDevice.Viewport.TitleSafeArea);
-            hud.DrawHUD(spriteBatch, Hud, gameTime);
+            Rectangle safeArea = ExtraFunctions.SimulateSafeArea(ScreenManager.Game.GraphicsDevice.Viewport.TitleSafeArea);
+            hud.DrawHUD(spriteBatch, safeArea, gameTime);
 
             if (level.GameStatusMessage != "")
             {
-                spriteBatch.DrawString(generalFont, level.GameStatusMessage, new Vector2(Hud.X + 4, Hud.Y + 74), Color.Black, Alignment.Left);
-                spriteBatch.DrawString(generalFont, level.GameStatusMessage, new Vector2(Hud.X, Hud.Y + 70), Color.Yellow, Alignment.Left);
+                spriteBatch.DrawString(generalFont, level.GameStatusMessage, new Vector2(safeArea.X + 4, safeArea.Y + 74), Color.Black, Alignment.Left);
+                spriteBatch.DrawString(generalFont, level.GameStatusMessage, new Vector2(safeArea.X, safeArea.Y + 70), Color.Yellow, Alignment.Left);
             }
 
             string tmp = poolArea.TotalAngels.ToString();
@@ -1267,7 +1265,7 @@ namespace Seltano
             Vector2 anchor = size;
             anchor.X /= 2;
             anchor.Y = 0;
-            float base_line = Hud.Y + 7;
+            float base_line = safeArea.Y + 7;
             spriteBatch.DrawString(seltanoHeaderFont, title, new Vector2(
                 viewport.Width / 2,
                 base_line),
@@ -1282,7 +1280,7 @@ namespace Seltano
             anchor = size;
             anchor.X /= 2;
             anchor.Y = 0;
-            base_line = Hud.Y - 3;
+            base_line = safeArea.Y - 3;
             spriteBatch.DrawString(seltanoHeaderFont, title, new Vector2(
                 viewport.Width / 2,
                 base_line),
